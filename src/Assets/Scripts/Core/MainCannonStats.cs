@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MainCannonStats : MonoBehaviour
+{
+    void Start ()
+    {
+    }
+
+    void Update ()
+    {
+    }
+}

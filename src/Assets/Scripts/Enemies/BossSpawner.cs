@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class BossSpawner : SpawnerBase
+{
+    public GameObject spawneePrefab;
+
+    Transform _transform;
+    protected override void Awake ()
+    {
+        _transform = transform;
+    }
+    
+    protected override GameObject Spawn()
+    {
+        base.Spawn();
+
+        GameObject spawn = Instantiate(spawneePrefab, _transform.position, spawneePrefab.transform.rotation) as GameObject;
+        EnemyBase spawnBody = spawn.GetComponentInChildren<EnemyBase>();
+        SetEnemyParams(spawnBody);
+
+        return spawn;
+    }
+}

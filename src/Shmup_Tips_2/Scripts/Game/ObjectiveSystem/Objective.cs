@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class Objective : ScriptableObject {
+
+	public abstract bool Evaluate();
+}
