@@ -1,6 +1,7 @@
 using Automata;
 
 using Utility;
+using Time = UnityEngine.Time;
 using UnityEngine;
 
 public class ShmupCamera : StateMachine

@@ -2,6 +2,7 @@ using UnityEngine;
 using Automata;
 using Messaging;
 using Utility;
+using Time = UnityEngine.Time;
 using Common.Audio;
 using CooldownSystem;
 using EasyMobile;

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISpawnModifier
+{
+    void Modify(GameObject spawn);
+}

@@ -1,0 +1,7 @@
+namespace Messaging
+{
+    public interface ISubscriber
+    {
+        void PushEvent(GameEvent.EventNames havEvent);
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Each test starts from a fresh engine, with no scene and cleared PlayerPrefs.</summary>
+    public abstract class EngineTest : IDisposable
+    {
+        protected EngineTest()
+        {
+            Host.Reset();
+        }
+
+        public void Dispose()
+        {
+            Host.Reset();
+        }
+
+        /// <summary>Presses and releases the pointer over the object, as a player's tap.</summary>
+        protected static void Click(GameObject target)
+        {
+            Host.MoveMouse(Camera.main.WorldToScreenPoint(target.transform.position));
+            Host.PressMouse();
+            Host.Step();
+            Host.ReleaseMouse();
+            Host.Step();
+        }
+    }
+}
