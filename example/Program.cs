@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main()
+    {
+        Scenes.Register();
+        return 0;
+    }
+}
