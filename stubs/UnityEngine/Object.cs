@@ -106,7 +106,7 @@ namespace UnityEngine
             get
             {
                 if (isDestroyed || !active) return false;
-                Transform p = transformComponent.parent;
+                Transform p = transformComponent != null ? transformComponent.parent : null; // null while the constructor adds it
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
