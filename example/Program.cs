@@ -1,10 +1,119 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
+/// <summary>
+/// Plays the engine's part for one level: opens "Level1", feeds in what a player does (a press to start,
+/// the pointer steering, a release and a press to pause and resume) and prints what the game's own objects
+/// report, until GameController reaches LevelComplete or GameOver.
+/// </summary>
 public static class Program
 {
+    const int MaxFrames = 6000;
+
+    static int frame;
+    static string ended;
+    static bool paused;
+
+    static void Say(string text) { Console.WriteLine("[{0,6:0.00}s] {1}", Time.time, text); }
+
     public static int Main()
     {
+        Debug.printLogs = false;
+        UnityEngine.Random.InitState(7);
         Scenes.Register();
+        Listen();
+
+        Host.OpenScene("Level1");
+        Scene scene = SceneManager.GetActiveScene();
+        Say("opened " + scene.name + " (build index " + scene.buildIndex + ")");
+        Host.Step(2);
+        Player player = PlayerSpawner.Instance.Player;
+        var cannon = player.GetComponentInChildren<MainCannon>();
+        Say("player made: hp " + PlayerDamageable.Instance.maxHp
+            + ", cannon damage " + cannon.damage + ", interval " + cannon.shootInterval);
+
+        Host.MoveMouse(Pointer(0f));
+        Host.PressMouse();
+        var seen = new HashSet<GameObject>();
+        var phases = new HashSet<string>();
+        int stars = PlayerPrefs.GetInt("Stars");
+        while (ended == null && frame < MaxFrames)
+        {
+            frame++;
+            if (frame == 420) Host.ReleaseMouse();
+            if (frame == 450)
+            {
+                Say("slow motion: time scale " + Time.timeScale.ToString("0.00") + ", pause menu shown: " + (GameObject.Find("PauseMenu") != null)
+                    + ", ability buttons shown: " + (GameObject.Find("Abilities") != null));
+                Host.PressMouse();
+            }
+            Host.MoveMouse(Pointer(frame * Host.FrameTime));
+            Host.Step();
+
+            var now = new List<GameObject>(GameObject.FindGameObjectsWithTag("Enemy"));
+            now.AddRange(GameObject.FindGameObjectsWithTag("CollidingEnemy"));
+            foreach (GameObject enemy in now)
+            {
+                if (!seen.Add(enemy)) continue;
+                Transform phase = enemy.transform.parent != null ? enemy.transform.parent.parent : null;
+                if (phase != null && phase.parent != null && phase.parent.name == "Phases" && phases.Add(phase.name))
+                {
+                    Say("boss " + phase.name + " begins: its turrets come out");
+                }
+                Say("spawned " + enemy.name + " at " + Place(enemy.transform.position));
+            }
+            seen.RemoveWhere(go => !go || !go.activeInHierarchy);
+            if (frame % 25 == 0 && PlayerPrefs.GetInt("Stars") != stars)
+            {
+                Say("stars collected: " + (PlayerPrefs.GetInt("Stars") - stars) + " (saved " + PlayerPrefs.GetInt("Stars") + ")");
+                stars = PlayerPrefs.GetInt("Stars");
+            }
+        }
+
+        if (ended == null)
+        {
+            Say("no level end within " + MaxFrames + " frames");
+            return 1;
+        }
+        Report(scene.buildIndex);
         return 0;
+    }
+
+    // the player's finger: low on the screen, sweeping from side to side
+    static Vector3 Pointer(float t)
+    {
+        return new Vector3(Screen.width * (0.5f + 0.28f * Mathf.Sin(1.1f * t)), Screen.height * 0.25f, 0f);
+    }
+
+    static string Place(Vector3 p) { return "(" + p.x.ToString("0.0") + ", " + p.y.ToString("0.0") + ")"; }
+
+    static void Listen()
+    {
+        LevelManager.OnLevelBegin += count => Say("level has " + count + " enemies to destroy");
+        GameController.OnLevelBegin += () => Say("level begun: first press, the camera scrolls and the player descends");
+        GameController.OnHalfPaused += () => { paused = true; Say("released: half-paused"); };
+        GameController.OnHalfUnpaused += () => { if (paused) Say("pressed again: resumed, time scale " + Time.timeScale.ToString("0.00")); paused = false; };
+        Damageable.OnDamageableDied += go => Say("destroyed " + go.name + " at " + Place(go.transform.position));
+        PlayerDamageable.OnDamageTaken += ratio => Say("player hit: hp " + (int)(ratio * 100) + " %");
+        FireRatePickup.OnFireratePickedUp += () => Say("fire-rate pickup collected");
+        EnemyBoss.OnBossDied += () => Say("boss died");
+        Player.OnPlayerLeaving += () => Say("the player dashes away");
+        GameController.OnLevelComplete += () => ended = "LevelComplete";
+        GameController.OnGameOver += () => ended = "GameOver";
+    }
+
+    static void Report(int index)
+    {
+        Say("GameController reached " + ended + "; the level end menu shows " + InGameUI.Instance.txtStars.text + " stars this level");
+        Say("enemies destroyed: " + ObjectiveManager.Instance.DestroyedEnemyPercent().ToString("0") + " %, player took damage: "
+            + ObjectiveManager.Instance.HasTakenDamage() + ", bomb targets " + ObjectiveManager.Instance.BombedTargetCount() + "/" + ObjectiveManager.Instance.TotalBombTargetCount());
+        foreach (string objective in new[] { "KillObjective", "NoDamageObjective", "BombObjective" })
+        {
+            Say("objective " + objective + " saved: " + PlayerPrefs.GetInt(index + "_" + objective));
+        }
+        Say("saved stars " + PlayerPrefs.GetInt("Stars") + ", unlocked up to level index " + PlayerPrefs.GetInt("currentLevel", 1)
+            + ", rate flag " + PlayerPrefs.GetInt("Rated"));
     }
 }
