@@ -1,11 +1,205 @@
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
 public static partial class Scenes
 {
-    /// <summary>The splash scene (placeholder until it is built).</summary>
-    public static void Splash() { }
+    /// <summary>The splash scene: the starter that opens the prologue or the menu.</summary>
+    public static void Splash()
+    {
+        MenuCamera();
+        Make("Starter", null, typeof(Starter));
+    }
 
-    /// <summary>The main menu scene (placeholder until it is built).</summary>
-    public static void Menu() { }
+    /// <summary>The main menu. The world panels lie along x as Menu moves the camera to them: the main
+    /// buttons at 0, the level marks at -10, the hangar at 20, settings at 40, credits at 60, help at 80
+    /// and the extra panel (registration) at 100; the level-select buttons and texts ride on the camera.
+    /// UI buttons (back, pilot names, the form's) have no click events here: the host calls the method
+    /// their onClick names (Menu.Back, SetPilotName.SavePilotName with Menu.GoToLevel, Registering's).</summary>
+    public static void Menu()
+    {
+        Camera camera = MenuCamera();
+        Transform cam = camera.transform;
+        Clips(camera.gameObject, "CameraZoom", "CameraSD", "CameraHanger");
+        Clips(Make("Loading3D", cam), "Loading");
+        MenuAudio("Click", "StartButton", "TargetMiss", "Upgrade");
+        Make("Cheat", null, typeof(Cheat));
 
-    /// <summary>The gallery scene (placeholder until it is built).</summary>
-    public static void Gallery() { }
+        var levels = Make("Levels", null);
+        levels.SetActive(false);
+        Sprite unlocked = Sprite("LevelUnlocked"), bombDone = Sprite("BombDone"), killDone = Sprite("KillDone");
+        for (int i = 1; i <= 7; i++)
+        {
+            var level = Make(i.ToString(), levels.transform, typeof(SpriteRenderer), typeof(BoxCollider), typeof(LevelUnlocker));
+            level.transform.position = new Vector3(-10, 3 * i, 0);
+            level.GetComponent<BoxCollider>().enabled = false;
+            var unlocker = level.GetComponent<LevelUnlocker>();
+            unlocker.unlockedBG = unlocked;
+            unlocker.bombObjectiveDone = bombDone;
+            unlocker.enemyKillObjectiveDone = killDone;
+            Make("Name", level.transform, typeof(TextMesh));
+            foreach (string mark in new[] { "BombObjective", "KillObjective" })
+            {
+                var renderer = Make(mark, level.transform, typeof(SpriteRenderer));
+                renderer.GetComponent<SpriteRenderer>().enabled = false;
+                renderer.SetActive(false);
+            }
+        }
+
+        var menu = Make("Menu", null).AddComponent<Menu>();
+        menu.levels = levels;
+        menu.startButton = MenuButton<MenuButtons>("StartBt", null, 0, 2.5f);
+        menu.settingsBt = MenuButton<MenuButtons>("SettingsBt", null, 0, 1);
+        MenuButton<MenuButtons>("HelpBt", null, -1.5f, -0.5f);
+        MenuButton<MenuButtons>("Credits", null, 1.5f, -0.5f);
+        MenuButton<MenuButtons>("ExtraBt", null, -1.5f, -2);
+        MenuButton<MenuButtons>("GalleryBt", null, 0, -2);
+        MenuButton<MenuButtons>("DoranBt", null, 1.5f, -2);
+        MenuButton<MenuButtons>("RateBt", null, 1.5f, 4);
+        MenuButton<MenuButtons>("NextBt", cam, 2, -4);
+        MenuButton<MenuButtons>("PreviousBt", cam, -2, -4);
+        menu.startLevelButton = MenuButton<MenuButtons>("StartLevelBt", cam, 0, -4);
+        menu.HangerButton = MenuButton<MenuButtons>("HangerBt", cam, 0, 4);
+        menu.pulseerBehindButtons = Make("Pulser", cam, typeof(SpriteRenderer));
+        foreach (GameObject hidden in new[] { menu.startLevelButton, menu.HangerButton, menu.pulseerBehindButtons }) hidden.SetActive(false);
+        menu.txtMissionName = Make("MissionName", cam, typeof(TextMesh)).GetComponent<TextMesh>();
+        menu.txtMissionLocation = Make("MissionLocation", cam, typeof(TextMesh)).GetComponent<TextMesh>();
+        menu.txtLevelDescription = Make("LevelDescription", cam, typeof(TextMesh)).GetComponent<TextMesh>();
+        menu.levelCount = 7;
+        // the mission texts are kept as the editor stored them: already in presentation forms for TextMesh
+        menu.missionNames = Array.ConvertAll(new[] { "شعیبیه", "سوسنگرد", "مروارید", "بیت‌المقدس", "نفتکش‌ها", "والفجر 8", "اچ-3" }, Fa.faConvert);
+        menu.missionLocations = Array.ConvertAll(new[] { "بصره", "خوزستان", "خلیج فارس", "خرمشهر", "خلیج فارس", "فاو", "الولید" }, Fa.faConvert);
+
+        var canvas = Make("Canvas", null, typeof(RectTransform), typeof(Canvas));
+        menu.canvasAnim = Clips(canvas, "LevelSelectIn", "HangerIn");
+        menu.basicLoading = Make("BasicLoading", canvas.transform, typeof(RectTransform), typeof(Animator)).GetComponent<Animator>();
+        menu.loading = Make("Loading", canvas.transform, typeof(RectTransform), typeof(Animator)).GetComponent<Animator>();
+        string[] pilots = { "سرگرد بهرام نیک‌نام", "سرگرد کیوان آریانفر", "سروان داریوش مهرانی", "سرگرد سیاوش بهاری",
+            "سروان آرش فرهمند", "سرگرد کامران شایسته", "سرهنگ 2 پرویز نوروزی" };
+        for (int i = 0; i < 7; i++)
+        {
+            var list = Make("Pilots" + (i + 1), menu.loading.transform, typeof(RectTransform));
+            list.SetActive(false);
+            Make("Pilot", list.transform, typeof(RectTransform), typeof(Text), typeof(Button), typeof(SetPilotName)).GetComponent<Text>().text = pilots[i];
+        }
+        Make("LoadingBar", menu.loading.transform, typeof(RectTransform), typeof(Image));
+
+        // hangar: Cannon and Health are owned from level 0 (as Player reads them), Magnet and Missile start
+        // locked at -1; a bar has one cell per level it can still buy
+        var stars = Make("Stars", canvas.transform, typeof(RectTransform), typeof(Text), typeof(StarManager));
+        Clips(stars, "ValueChanged");
+        string[] upgrades = { "Cannon", "Health", "Magnet", "Missile" };
+        for (int i = 0; i < upgrades.Length; i++)
+        {
+            bool owned = i < 2;
+            var bar = MenuPart(upgrades[i], null, 18.5f, 1.5f - 1.2f * i, typeof(SpriteRenderer));
+            var upgrade = bar.AddComponent<Upgrade>();
+            upgrade.upgradeName = upgrades[i];
+            upgrade.defaultLevel = owned ? 0 : -1;
+            if (owned) upgrade.Costs = new[] { 0, 10, 20, 30, 40, 50 };
+            for (int c = 0; c < upgrade.Costs.Length - 1; c++) Make("Cell" + c, bar.transform, typeof(SpriteRenderer));
+            Make("Label", bar.transform, typeof(TextMesh));
+            Make("Cost", bar.transform, typeof(TextMesh));
+            Clips(HangarButton<UpgradeButton>("LevelUp Button", bar.transform, 1.5f, 0), "Pulse");
+        }
+        string[] fighters = { "F4", "F5", "F14" };
+        for (int i = 0; i < fighters.Length; i++)
+        {
+            var icon = MenuPart("Icon", MenuPart(fighters[i], null, 18 + 2 * i, 3.5f).transform, 0, 0, typeof(SpriteRenderer));
+            Clips(HangarButton<BuyButton>("Buy Button", icon.transform, 0, -0.8f), "Pulse").GetComponent<BuyButton>().cost = 50 * i;
+            Make("Cost", icon.transform, typeof(TextMesh));
+        }
+
+        // settings, credits, help
+        foreach (string option in new[] { "MusicOption", "AudioOption", "GodBt" })
+        {
+            var toggle = MenuButton<MenuButtons>(option, null, 40, option == "GodBt" ? -2 : option == "MusicOption" ? 1 : -0.5f);
+            toggle.GetComponent<SpriteRenderer>().sprite = Sprite(option + "On");
+            toggle.AddComponent<Toggle>().secondSprite = Sprite(option + "Off");
+            if (option == "GodBt") toggle.AddComponent<GodMode>();
+        }
+        menu.creditsAnim = Clips(MenuPart("CreditsRoll", null, 60, 0), "Roll");
+        MenuButton<HelpButtons>("EmailBt", null, 80, 0.5f);
+        MenuButton<HelpButtons>("ShekarchiBt", null, 80, -1);
+
+        // extra: the registration form
+        var form = Make("Register", canvas.transform, typeof(RectTransform)).AddComponent<Registering>();
+        form.txtUsername = MenuText("Username", form.transform);
+        form.txtEmail = MenuText("Email", form.transform);
+        form.txtPassword = MenuText("Password", form.transform);
+        form.txtError = MenuText("Error", form.transform);
+        form.btnRegister = Make("RegisterButton", form.transform, typeof(RectTransform), typeof(Button)).GetComponent<Button>();
+        form.btnLogin = Make("LoginButton", form.transform, typeof(RectTransform), typeof(Button)).GetComponent<Button>();
+    }
+
+    /// <summary>The gallery: a strip of numbered buttons (the Gallery's children) and the models they show.</summary>
+    public static void Gallery()
+    {
+        MenuCamera();
+        MenuAudio("CameraShot", "Click");
+        Make("EventSystem", null, typeof(EventSystem));
+        var canvas = Make("Canvas", null, typeof(RectTransform), typeof(Canvas));
+        var gallery = Make("Buttons", canvas.transform, typeof(RectTransform)).AddComponent<Gallery>();
+        gallery.Models = Make("Models", null).transform;
+        gallery.modelNames = new[] { "اف-4 فانتوم", "اف-5 تایگر", "اف-14 تامکت" };
+        gallery.modelDescriptions = new[] { "شکاری بمب افکن دو موتوره", "جنگنده سبک و چابک", "رهگیر بال متغیر" };
+        for (int i = 0; i < gallery.modelNames.Length; i++)
+        {
+            Make("Button", gallery.transform, typeof(RectTransform), typeof(Image), typeof(Button));
+            var model = MenuPart("Model" + i, gallery.Models, 12 * i, 0);
+            Make("Body", model.transform, typeof(MeshRenderer));
+        }
+        gallery.Flasher = Make("Flasher", canvas.transform, typeof(RectTransform), typeof(Animator)).GetComponent<Animator>();
+        gallery.txtModelName = MenuText("ModelName", canvas.transform);
+        gallery.txtModelDescription = MenuText("ModelDescription", canvas.transform);
+        gallery.hSlider = Make("HSlider", canvas.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        gallery.vSlider = Make("VSlider", canvas.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        Make("Back", canvas.transform, typeof(RectTransform), typeof(Image), typeof(Button));
+    }
+
+    static Camera MenuCamera()
+    {
+        var camera = Make("Main Camera", null, typeof(Camera));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -10);
+        camera.GetComponent<Camera>().orthographic = true;
+        return camera.GetComponent<Camera>();
+    }
+
+    static void MenuAudio(params string[] clips)
+    {
+        var audio = Make("AudioManager", null).AddComponent<AudioManager>();
+        audio.clips = Array.ConvertAll(clips, name => Sound(name));
+        audio.levelMusic = Sound("MenuMusic");
+    }
+
+    /// <summary>An object at (x, y) in its parent; under the camera it sits 10 in front of it.</summary>
+    static GameObject MenuPart(string name, Transform parent, float x, float y, params Type[] types)
+    {
+        var go = Make(name, parent, types);
+        go.transform.localPosition = new Vector3(x, y, parent != null && parent.GetComponent<Camera>() ? 10 : 0);
+        return go;
+    }
+
+    /// <summary>A button the menu's ray picks: a box collider, and its click effect as child 0.</summary>
+    static GameObject MenuButton<T>(string name, Transform parent, float x, float y) where T : MonoBehaviour
+    {
+        var button = MenuPart(name, parent, x, y, typeof(SpriteRenderer), typeof(BoxCollider), typeof(T));
+        Make("ClickEffect", button.transform, typeof(SpriteRenderer), typeof(OnClickEffect)).GetComponent<SpriteRenderer>().enabled = false;
+        return button;
+    }
+
+    /// <summary>A hangar button: a 2D box with a glow as child 0.</summary>
+    static GameObject HangarButton<T>(string name, Transform parent, float x, float y) where T : MonoBehaviour
+    {
+        var button = MenuPart(name, parent, x, y, typeof(SpriteRenderer), typeof(Animation), typeof(BoxCollider2D), typeof(T));
+        Make("Glow", button.transform, typeof(SpriteRenderer));
+        return button;
+    }
+
+    static Text MenuText(string name, Transform parent)
+    {
+        return Make(name, parent, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+    }
 }
