@@ -33,6 +33,11 @@ public class Bisim : MonoBehaviour {
 	
 	}
 
+    void OnDestroy()
+    {
+        GameController.OnLevelBegin -= DisplayObjectives;
+    }
+
     public void Talk()
     {
         AudioManager.PlaySoundSingle(ObjectiveAudioClipName);
