@@ -1,0 +1,116 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ObjectivesTests : EngineTest
+    {
+        static void Open(int escortHp, Enums.EnemyTargetType tankTarget, params Vector3[] bombTargets)
+        {
+            Host.AddScene("EscortLevel", () => Scenes.EscortLevel(escortHp, tankTarget, bombTargets));
+            Host.OpenScene("EscortLevel");
+            Host.Step();
+        }
+
+        static void Fly(float x, int frames)
+        {
+            Host.MoveMouse(new Vector3(Screen.width * x, 300f, 0f));
+            Host.PressMouse();
+            Host.Step(frames);
+        }
+
+        static int Saved(string objective) { return PlayerPrefs.GetInt(SceneManager.GetActiveScene().buildIndex + "_" + objective); }
+
+        static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
+
+        static void Shoot(GameObject escort, Enums.EnemyTargetType targetType)
+        {
+            var missile = PoolManager.Instance.GetPool(PoolManager.PooledObject.Bullet_Missile)
+                .GetInstance(escort.transform.position, Quaternion.identity).GetComponent<Missile>();
+            missile.Reset();
+            missile.Damage = 15;
+            missile.targetType = targetType;
+            Host.Step();
+        }
+
+        // G9
+        [Fact]
+        public void EscortShotDownFailsTheLevelStopsAndThePlayerLeavesSideways()
+        {
+            Open(20, Enums.EnemyTargetType.Escort);
+            Fly(0.1f, 520);
+
+            GameObject escort = GameObject.FindWithTag("Escort");
+            Assert.True(escort.transform.position.y > 50f);
+            Assert.Equal(0f, escort.GetComponent<PatternFollower>().speed);
+            Assert.Equal("EscortWreck", escort.GetComponent<MeshFilter>().mesh.name);
+            Assert.Contains("EscortHit", Get<Animation>("EscortBar").played);
+            Assert.Equal(1f, GameObject.Find("EscortBar").transform.GetChild(0).GetComponent<Image>().fillAmount);
+            Assert.Contains("Gameover", Get<Animator>("LevelEndMenu").triggers);
+            Assert.True(PlayerSpawner.Instance.Player.transform.position.x < -30f);
+            Assert.False(ShmupCamera.Instance.isMoving);
+            Assert.Equal(0, Saved("EscortObjective"));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void EscortTakesOnlyMissilesAimedAtItAndDyingWhilePausedStillFails()
+        {
+            Open(20, Enums.EnemyTargetType.Player);
+            Fly(0.5f, 10);
+            GameObject escort = GameObject.FindWithTag("Escort");
+            var damageable = escort.GetComponent<EscortDamageable>();
+
+            Shoot(escort, Enums.EnemyTargetType.Player);
+            Assert.Equal(1f, damageable.GetHpRatio());
+            Shoot(escort, Enums.EnemyTargetType.Escort);
+            Assert.Equal(0.25f, damageable.GetHpRatio());
+
+            Host.ReleaseMouse();
+            Host.Step(5);
+            Assert.True(GameObject.Find("PauseMenu"));
+            Shoot(escort, Enums.EnemyTargetType.Escort);
+            Assert.True(damageable.IsDead);
+            Assert.Contains("Gameover", Get<Animator>("LevelEndMenu").triggers);
+            Assert.Empty(Host.Errors);
+        }
+
+        // G10
+        [Fact]
+        public void BombingEveryGroundTargetCompletesTheBombObjective()
+        {
+            Open(200, Enums.EnemyTargetType.Player, new Vector3(0f, 20f, 0f), new Vector3(0f, 25f, 0f));
+            Fly(0.5f, 480);
+
+            Assert.Contains("LevelCompelete", Get<Animator>("LevelEndMenu").triggers);
+            Assert.Equal(2, ObjectiveManager.Instance.TotalBombTargetCount());
+            Assert.Equal(2, ObjectiveManager.Instance.BombedTargetCount());
+            Assert.True(ObjectiveManager.Instance.objectives[2].Evaluate());
+            Assert.Equal("ObjectiveDone", Get<Image>("BombStatus").sprite.name);
+            Assert.Equal("2 / 2", GameObject.Find("BombStatus").GetComponentInChildren<Text>().text);
+            Assert.Equal(1, Saved("BombObjective"));
+            Assert.Equal("ObjectiveDone", Get<Image>("EscortStatus").sprite.name);
+            Assert.Equal(1, Saved("EscortObjective"));
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void MissedGroundTargetLeavesTheBombObjectiveOpenUnlessSavedBefore()
+        {
+            Open(200, Enums.EnemyTargetType.Player, new Vector3(0f, 20f, 0f), new Vector3(6f, 25f, 0f));
+            Fly(0.5f, 480);
+
+            Assert.Equal(1, ObjectiveManager.Instance.BombedTargetCount());
+            Assert.Equal(2, ObjectiveManager.Instance.TotalBombTargetCount());
+            Assert.Equal("ObjectiveFailed", Get<Image>("BombStatus").sprite.name);
+            Assert.Equal("1 / 2", GameObject.Find("BombStatus").GetComponentInChildren<Text>().text);
+            Assert.Equal(0, Saved("BombObjective"));
+            Objective bomb = ObjectiveManager.Instance.objectives[2];
+            Assert.False(bomb.Evaluate());
+            PlayerPrefs.SetInt(SceneManager.GetActiveScene().buildIndex + "_BombObjective", 1);
+            Assert.True(bomb.Evaluate());
+        }
+    }
+}
