@@ -34,7 +34,7 @@ public class MenuColor : MonoBehaviour {
         if (myTrans.position.y < minY || myTrans.position.y > maxY)
             direction.y *= -1f;
 
-        myTrans.Translate(direction*Time.deltaTime);
+        myTrans.Translate(direction*Time.deltaTime, Space.World);
         myTrans.Rotate(orientation*Time.deltaTime);
 	}
 
