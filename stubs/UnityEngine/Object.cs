@@ -106,6 +106,7 @@ namespace UnityEngine
             get
             {
                 if (isDestroyed || !active) return false;
+                if ((object)transformComponent == null) return true; // its Transform is being attached
                 Transform p = transformComponent.parent;
                 return p == null || p.gameObject.activeInHierarchy;
             }
