@@ -41,7 +41,7 @@ namespace Game.Tests
                 var ids = new[] { PoolManager.PooledObject.Pickup_Star, PoolManager.PooledObject.Pickup_FireRate, PoolManager.PooledObject.Pickup_Health };
                 for (int i = 0; i < 3; i++)
                 {
-                    var pickup = Scenes.Prefab(ids[i].ToString(), typeof(BoxCollider2D), typeof(Animation)).AddComponent<PickupBase>();
+                    var pickup = Scenes.Prefab(ids[i].ToString(), typeof(BoxCollider2D), typeof(Animation), i == 0 ? typeof(Star) : typeof(PickupBase)).GetComponent<PickupBase>();
                     pickup.poolID = ids[i];
                     pools.prefabs[i + 1] = pickup.gameObject;
                 }
@@ -52,12 +52,12 @@ namespace Game.Tests
             StarManager.Instance.Initialize();
         }
 
-        static void Shoot(Vector3 at, string tag = "Untagged", PoolManager.PooledObject from = PoolManager.PooledObject.None)
+        static void Shoot(Vector3 at, int damage = 100, string tag = "Untagged", PoolManager.PooledObject from = PoolManager.PooledObject.None)
         {
             var bullet = Make<BulletBase>("Bullet", null, typeof(BoxCollider2D));
             bullet.transform.position = at;
             bullet.gameObject.tag = tag;
-            bullet.Damage = 20;
+            bullet.Damage = damage;
             bullet.poolID = from;
         }
 
@@ -122,6 +122,66 @@ namespace Game.Tests
             Host.Step(6);
             Assert.Equal("5.00", fps.text);
             Assert.Equal(Color.red, fps.color);
+            Assert.Empty(Host.Errors);
+        }
+
+        // E2
+        [Fact]
+        public void SceneEffectsRun()
+        {
+            Random.InitState(0);
+            Transform osc = null, spin = null, upright = null, shadow = null, tree = null;
+            Renderer scroll = null, rail = null, order = null; PatternDisplay pattern = null;
+            Level(() =>
+            {
+                Make<Messaging.MessageDispatcher>("Dispatcher");
+                Make<EnemyRegistry>("Registry");
+                var boss = Make<EnemyBoss>("Boss", null, typeof(BoxCollider2D));
+                boss.type = EnemyBoss.BossType.Stationary;
+                boss.transform.position = Vector3.left * 9;
+                var o = Make<Oscillate>("Cloud");
+                o.transform.position = Vector3.up * 5;
+                o.amplitude = Vector3.right; o.frequency = Vector3.right * Mathf.PI;
+                osc = o.transform;
+                spin = Make<Rotate>("Radar").transform;
+                upright = Make<FixedRotation>("Label", spin).transform;
+                shadow = Make<EnemyShadow>("Shadow", spin).transform;
+                shadow.position = new Vector3(1, -1, 0);
+                scroll = Make<TextureOffset>("Sea", null, typeof(MeshRenderer)).GetComponent<Renderer>();
+                rail = Scenes.Make("Rail", null, typeof(MeshRenderer)).GetComponent<Renderer>();
+                rail.sharedMaterials = new[] { new Material(), new Material() };
+                rail.gameObject.AddComponent<TankRailTextureOffset>();
+                order = Scenes.Make("Glow", null, typeof(MeshRenderer)).GetComponent<Renderer>();
+                order.sharedMaterial = scroll.sharedMaterial = new Material();
+                order.gameObject.AddComponent<SetRenderOrder>();
+                tree = Make<TreeRotator>("Tree").transform;
+                pattern = Make<PatternDisplay>("Pattern");
+                Scenes.Make("A", pattern.transform).transform.position = Vector3.up;
+                Scenes.Make("B", pattern.transform).transform.position = Vector3.right;
+            });
+            Host.Step(25);
+            Near(new Vector3(1, 5, 0), osc.position);
+            Assert.Equal(300f, spin.eulerAngles.z, 2);
+            Assert.Equal(0f, upright.eulerAngles.z, 2);
+            Near(new Vector3(1, -1, 0), shadow.position);
+            Assert.Equal(Quaternion.identity, shadow.localRotation);
+            Near(new Vector2(0.35f, 0.35f), scroll.material.GetTextureOffset("_MainTex"));
+            Near(new Vector2(-0.35f, 0), rail.materials[1].GetTextureOffset("_MainTex"));
+            Assert.Equal(10000, order.material.renderQueue);
+            Shoot(Vector3.left * 9);
+            Host.Step(5);
+            Assert.Equal(Vector2.zero, rail.materials[1].GetTextureOffset("_MainTex"));
+
+            tree.GetComponent<TreeRotator>().rotate = true;
+            Gizmos(tree.GetComponent<TreeRotator>());
+            float angle = tree.eulerAngles.z;
+            Gizmos(tree.GetComponent<TreeRotator>());
+            Assert.NotEqual(0f, angle);
+            Assert.Equal(angle, tree.eulerAngles.z);
+            pattern.transform.GetChild(1).position = Vector3.down;
+            Gizmos(pattern);
+            Assert.Equal(new Vector3[] { Vector3.up, Vector3.down }, pattern.Nodes());
+            Utility.Visualization.DrawCircle(Vector3.zero, 1, 8, Color.red);
             Assert.Empty(Host.Errors);
         }
     }
