@@ -10,9 +10,12 @@ public class BulletBase : PoolObject
     // false once the bullet went back to the pool, so it is freed only once
     bool isFlying;
 
+    Camera _camera;
+
     protected virtual void Awake()
     {
         _transform = transform;
+        _camera = Camera.main;
     }
 
     public virtual void Reset()
@@ -23,6 +26,13 @@ public class BulletBase : PoolObject
     void FixedUpdate()
     {
         Move();
+
+        // flew off the side of the screen (a missile that lost its target)
+        float x = _camera.WorldToScreenPoint(_transform.position).x;
+        if (x < -0.25f * Screen.width || x > 1.25f * Screen.width)
+        {
+            ReturnToPool();
+        }
     }
 
     // deltaTime is the fixed step in FixedUpdate

@@ -35,8 +35,9 @@ public class Missile : BulletBase
             pull.z = 0f;
             pull.Normalize();
 
-            // steer with the part of the pull that is across the velocity
-            velocity += lateralForce * deltaTime * (pull - Vector3.Project(pull, velocity));
+            // steer toward flying straight at the target at full speed; the steering
+            // also brakes, so the missile closes in instead of circling its target
+            velocity += Vector3.ClampMagnitude(maximumSpeed * pull - velocity, lateralForce * deltaTime);
         }
 
         velocity = Vector3.ClampMagnitude(velocity, maximumSpeed);
