@@ -81,8 +81,8 @@ public static class Program
         return 0;
     }
 
-    // the player's finger: low on the screen, sweeping from side to side
-    static Vector3 Pointer(float t)
+    /// <summary>The player's finger at t seconds: low on the screen, sweeping from side to side.</summary>
+    public static Vector3 Pointer(float t)
     {
         return new Vector3(Screen.width * (0.5f + 0.28f * Mathf.Sin(1.1f * t)), Screen.height * 0.25f, 0f);
     }

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Pool = PoolManager.PooledObject;
+
+namespace Game.Tests
+{
+    public class CombatTests : LevelTest
+    {
+        static PlayerStats Harmless()
+        {
+            PlayerStats stats = Scenes.DebugStats();
+            stats.damage = 0;
+            stats.missileLauncherStats.Damage = 0;
+            return stats;
+        }
+
+        static void MoveSpawner(string name, float y) { GameObject.Find(name).transform.position = new Vector3(0f, y, 0f); }
+
+        static List<string> Sounds() { return GameObject.Find("AudioManager").GetComponents<AudioSource>()[0].played; }
+
+        // G3: spawners wake when the camera's top edge reaches them; modifiers apply; enemies activate in view and leave
+        [Fact]
+        public void G3_SpawnersWakeAtTheTopEdgeAndSendTheirWaves()
+        {
+            Open(() =>
+            {
+                Scenes.Level(Harmless(), null);
+                var waves = Find<LevelManager>("LevelManager");
+                waves.hpModifier = 2;
+                waves.starModifier = 2;
+            });
+            Begin(12f);
+            Transform tankSpawner = GameObject.Find("TankSpawner").transform;
+            Assert.True(RunUntil(() => tankSpawner.childCount > 0, 5f));
+            Assert.InRange(CameraTop() - 60f, -1.2f, 0f);
+            var tank = tankSpawner.GetChild(0).GetComponent<EnemyNormal>();
+            Assert.Equal(80, tank.maxHp);
+            Assert.Equal(6, tank.StarCount);
+            var gun = tank.GetComponent<Turret>();
+            Assert.Equal(2, gun.burstCount);
+            Assert.False(gun.enabled);
+            Run(0.3f);
+            Assert.True(gun.enabled);
+
+            Vector3 start = GameObject.Find("PlaneWave").transform.Find("P0").position;
+            Assert.True(RunUntil(() => Active("CollidingEnemy").Length > 0, 6f));
+            GameObject plane = Active("CollidingEnemy")[0];
+            Assert.Equal(start, plane.transform.position);
+            Assert.Equal(60, plane.GetComponent<EnemyBase>().maxHp);
+            var planes = new HashSet<GameObject>();
+            Assert.True(RunUntil(() => planes.Count == 3 && Active("CollidingEnemy").Length == 0, 8f, () => planes.UnionWith(Active("CollidingEnemy"))));
+            Assert.All(planes, p => Assert.False(p.activeSelf));
+            Assert.True(RunUntil(() => !tank, 6f));
+        }
+
+        static float CameraTop() { return Camera.main.transform.position.y + 50f * Mathf.Tan(30f * Mathf.Deg2Rad); }
+
+        // G4: a tracking turret fires bursts at the player (leading it with the interceptor); hits hurt and show blood
+        [Fact]
+        public void G4_TurretFiresBurstsAtThePlayerAndHurtsIt()
+        {
+            Open(() =>
+            {
+                Scenes.Level(Harmless(), null);
+                MoveSpawner("TankSpawner", 32f);
+                Find<Spawner>("TankSpawner").spawneePrefab.AddComponent<Interceptor>();
+            });
+            Begin(8f);
+            var shots = new List<float>();
+            RunUntil(() => shots.Count == 3, 6f, () =>
+            {
+                if (Sounds().Count(s => s == "GroundMachineGun") > shots.Count) shots.Add(Time.time);
+            });
+            Assert.InRange(shots[1] - shots[0], 0.24f, 0.28f);
+            Assert.InRange(shots[2] - shots[1], 1.9f, 2.4f);
+
+            Transform tank = GameObject.Find("TankSpawner").transform.GetChild(0);
+            var interceptor = tank.GetComponent<Interceptor>();
+            Assert.True(interceptor.Solve());
+            Assert.True(interceptor.GetPointOfImpact().y > player.transform.position.y + 1f);
+            Assert.InRange(Vector3.Angle(tank.up, interceptor.GetPointOfImpact() - tank.position), 0f, 10f);
+
+            float hp = PlayerDamageable.Instance.GetHpRatio();
+            Assert.Equal(0.8f, hp, 3);
+            var blood = Find<Animator>("BloodOverlay");
+            Assert.Contains("GotDamage", blood.triggers);
+            Assert.Equal(hp, blood.GetFloat("Health"));
+            Assert.True(ObjectiveManager.Instance.HasTakenDamage());
+        }
+
+        // G4: SAM and multi launchers fire missiles that home on the player
+        [Fact]
+        public void G4_MissileLaunchersFireHomingMissiles()
+        {
+            Open(() =>
+            {
+                Scenes.Level(Harmless(), null);
+                MoveSpawner("TankSpawner", 32f);
+                var site = Find<Spawner>("TankSpawner");
+                site.spawneePrefab = Scenes.Prefab("SamSite", typeof(BoxCollider2D), typeof(EnemyNormal));
+                UnityEngine.Object.DestroyImmediate(site.GetComponent<TrackerModifier>());
+                site.spawneePrefab.layer = Scenes.EnemyLayer;
+                site.spawneePrefab.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+                Scenes.Make("FirePlaceA", site.spawneePrefab.transform).transform.localPosition = new Vector3(-1f, 0f, 0f);
+                Scenes.Make("FirePlaceB", site.spawneePrefab.transform).transform.localPosition = new Vector3(1f, 0f, 0f);
+                var launcher = site.spawneePrefab.AddComponent<MissileLauncherMulti>();
+                Scenes.Set(launcher, "bulletId", Pool.Bullet_Missile);
+                Scenes.Set(launcher, "additionalFirePlaces", new[] { site.spawneePrefab.transform.GetChild(0), site.spawneePrefab.transform.GetChild(1) });
+                launcher.lateralForce = 60f;
+                launcher.maximumSpeed = 20f;
+                launcher.shootInterval = 5f;
+                launcher.damage = 15;
+            });
+            Begin(10f);
+            Func<Missile[]> missiles = () => Active("EnemyBullet").Where(m => m.layer == Scenes.EnemyBulletLayer).Select(m => m.GetComponent<Missile>()).ToArray();
+            Assert.True(RunUntil(() => missiles().Length == 2, 3f));
+            Assert.All(missiles(), m => Assert.Equal(player.transform, m.target));
+            Assert.True(RunUntil(() => PlayerDamageable.Instance.GetHpRatio() < 0.8f, 4f));
+            Assert.Equal(0.7f, PlayerDamageable.Instance.GetHpRatio(), 3);
+        }
+
+        // G5: player missiles (at the registry's target) and bullets damage the tank: hp bar, text, then its death
+        [Fact]
+        public void G5_PlayerFireKillsTheTank()
+        {
+            Open();
+            Begin(10f);
+            Transform spawner = GameObject.Find("TankSpawner").transform;
+            Assert.True(RunUntil(() => spawner.childCount > 0, 5f));
+            var tank = spawner.GetChild(0).GetComponent<EnemyNormal>();
+            var text = tank.transform.Find("HP/Text").GetComponent<TextMesh>();
+            Assert.True(RunUntil(() => text.text != "100", 3f));
+            Assert.Equal("25", text.text);
+            Assert.Equal(0.5f, tank.transform.Find("HP/Bar").localScale.x, 3);
+            Assert.Contains("HealthApearing", tank.transform.Find("HP").GetComponent<Animation>().played);
+
+            Assert.True(RunUntil(() => tank.IsDead, 3f, () => Aim(0f, -14f)));
+            Assert.True(tank);
+            Assert.Equal("TankWreck", tank.GetComponent<MeshFilter>().mesh.name);
+            Assert.False(tank.GetComponent<BoxCollider2D>().enabled);
+            Assert.NotNull(GameObject.Find("Crater(Clone)"));
+            Assert.Contains(PoolManager.Instance.transform.Find("Pool_Explosion").Cast<Transform>(), e => e.GetComponent<ParticleSystem>().isPlaying);
+            Assert.Equal(3, PoolManager.Instance.transform.Find("Pool_Star").Cast<Transform>().Count(s => s.gameObject.activeSelf));
+            Assert.True(Camera.main.GetComponent<CameraShaker>().enabled);
+            Assert.Contains("Explosion", Sounds());
+            Assert.Equal(12.5f, ObjectiveManager.Instance.DestroyedEnemyPercent());
+        }
+
+        // G6: stars fly out and are pulled in and saved; the loot plane's fire-rate pickup speeds up the cannon
+        [Fact]
+        public void G6_PickupsAreCollected()
+        {
+            Open();
+            Begin();
+            Assert.True(RunUntil(() => PlayerPrefs.GetInt("Stars") == 3, 8f));
+            Assert.Equal("3", Find<Text>("Stars").text);
+            Assert.Contains("ValueChanged", Find<Animation>("Stars").played);
+            Assert.Contains("Star", Sounds());
+
+            var cannon = player.GetComponentInChildren<MainCannon>();
+            var fill = Find<Image>("FillBar");
+            Assert.True(RunUntil(() => fill.fillAmount > 0.1f, 12f, () =>
+            {
+                GameObject plane = Active("CollidingEnemy").FirstOrDefault();
+                Aim(plane ? plane.transform.position.x - Camera.main.transform.position.x + 6f : 0f, -14f);
+            }));
+            Assert.Equal(0.28f, fill.fillAmount, 3);
+            Assert.Equal(0.08f, cannon.shootInterval, 3);
+            Assert.Contains("Talk", Find<Animator>("Bisim").triggers);
+        }
+    }
+}
