@@ -52,7 +52,7 @@ public abstract class Weapon : MonoBehaviour
     {
         if (statBackup != null)
         {
-            statBackup.Restore(this);
+            statBackup.Restore((Object)this);
         }
 
         isAlive = true;

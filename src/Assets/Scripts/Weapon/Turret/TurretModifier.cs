@@ -7,8 +7,6 @@ public class TurretModifier : WeaponModifier
 
     public override void Modify(Weapon weapon)
     {
-        base.Modify(weapon);
-
         Turret turret = weapon as Turret;
         
         if (null == turret)
@@ -21,6 +19,8 @@ public class TurretModifier : WeaponModifier
         {
             turret.statBackup = new TurretStatBackup(turret);
         }
+
+        base.Modify(weapon);
 
         if (burstCount >= 0)
         {
