@@ -34,7 +34,7 @@ public static class Program
         Say("player made: hp " + PlayerDamageable.Instance.maxHp
             + ", cannon damage " + cannon.damage + ", interval " + cannon.shootInterval);
 
-        Host.MoveMouse(Pointer(0f));
+        Host.MoveMouse(Camera.main.WorldToScreenPoint(player.transform.position));
         Host.PressMouse();
         var seen = new HashSet<GameObject>();
         var phases = new HashSet<string>();
@@ -47,9 +47,13 @@ public static class Program
             {
                 Say("slow motion: time scale " + Time.timeScale.ToString("0.00") + ", pause menu shown: " + (GameObject.Find("PauseMenu") != null)
                     + ", ability buttons shown: " + (GameObject.Find("Abilities") != null));
+                Host.MoveMouse(Camera.main.WorldToScreenPoint(player.transform.position));
                 Host.PressMouse();
             }
-            Host.MoveMouse(Pointer(frame * Host.FrameTime));
+            else if (frame < 420 || frame > 450)
+            {
+                Host.MoveMouse(Pointer(frame * Host.FrameTime));
+            }
             Host.Step();
 
             var now = new List<GameObject>(GameObject.FindGameObjectsWithTag("Enemy"));
@@ -81,10 +85,26 @@ public static class Program
         return 0;
     }
 
-    /// <summary>The player's finger at t seconds: low on the screen, sweeping from side to side.</summary>
+    /// <summary>The player's finger at t seconds: low on the screen, under the lowest live enemy in view (ahead of
+    /// a plane), else sweeping gently from side to side.</summary>
     public static Vector3 Pointer(float t)
     {
-        return new Vector3(Screen.width * (0.5f + 0.28f * Mathf.Sin(1.1f * t)), Screen.height * 0.25f, 0f);
+        Camera camera = Camera.main;
+        Vector3 centre = camera.transform.position;
+        float x = 8f * Mathf.Sin(t), lowest = float.MaxValue;
+        foreach (string tag in new[] { "Enemy", "CollidingEnemy" })
+        {
+            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag(tag))
+            {
+                Vector3 p = enemy.transform.position - centre;
+                if (enemy.GetComponent<Collider2D>().enabled && p.y < 28f && p.y > -5f && p.y < lowest)
+                {
+                    lowest = p.y;
+                    x = p.x + (tag == "CollidingEnemy" ? 6f * enemy.transform.up.x : 0f);
+                }
+            }
+        }
+        return camera.WorldToScreenPoint(new Vector3(centre.x + x, centre.y - 14.5f, 0f));
     }
 
     static string Place(Vector3 p) { return "(" + p.x.ToString("0.0") + ", " + p.y.ToString("0.0") + ")"; }

@@ -152,5 +152,86 @@ namespace Game.Tests
             Host.Step();
             Assert.True(Application.quitRequested);
         }
+
+        static Animator EndMenu() { return Find<Animator>("LevelEndMenu"); }
+
+        static Transform Phase(EnemyBoss boss, int n) { return boss.transform.Find("Phases/Phase" + n); }
+
+        // G7: the boss comes: the camera catches up, phases of slots one after another, then the boss; its death ends the level
+        [Fact]
+        public void G7_BossFightPhaseByPhaseThenTheLevelCompletes()
+        {
+            Open(() =>
+            {
+                Scenes.Level(1);
+                GameObject.Find("BossSpawner").transform.position = new Vector3(0f, 40f, 0f);
+            });
+            Begin();
+            var boss = Find<EnemyBoss>("Boss(Clone)");
+            Assert.Equal(14f, ShmupCamera.Instance.speed, 3);
+            Assert.True(RunUntil(() => ShmupCamera.Instance.speed == 10f, 4f));
+            Assert.Equal(2, Phase(boss, 1).GetComponentsInChildren<Turret>().Length);
+            Assert.Equal(5, Phase(boss, 1).GetComponentInChildren<Turret>().burstCount);
+            Assert.Empty(Phase(boss, 2).GetComponentsInChildren<Turret>());
+
+            Action aim = () =>
+            {
+                Transform target = boss.GetComponentsInChildren<Turret>().Select(t => t.transform).FirstOrDefault() ?? boss.transform;
+                Aim(target.position.x - Camera.main.transform.position.x, -14f);
+            };
+            Assert.True(RunUntil(() => Phase(boss, 1).GetComponentsInChildren<WeaponSlot>().Length == 0, 10f, aim));
+            var turret = Phase(boss, 2).GetComponentInChildren<Turret>();
+            Assert.Equal(3, turret.burstCount);
+            Assert.Equal(10, turret.damage);
+            Assert.False(boss.GetComponent<BoxCollider2D>().enabled);
+            Assert.True(RunUntil(() => Phase(boss, 2).GetComponentsInChildren<WeaponSlot>().Length == 0, 10f, aim));
+            Assert.True(boss.GetComponent<BoxCollider2D>().enabled);
+
+            Assert.True(RunUntil(() => !boss, 10f, aim));
+            Assert.Null(GameObject.Find("LevelEndMarker").transform.parent);
+            var cannon = player.GetComponentInChildren<MainCannon>();
+            Assert.False(cannon.enabled);
+            Assert.True(RunUntil(() => EndMenu().triggers.Contains("LevelCompelete"), 5f));
+            Assert.True(player.transform.position.y > Camera.main.transform.position.y);
+        }
+
+        // G8: a whole run: the level complete screen, the objectives saved for the level, the next level unlocked; the buttons
+        [Fact]
+        public void G8_LevelCompleteSavesObjectivesAndUnlocksTheNextLevel()
+        {
+            Open();
+            Host.MoveMouse(Program.Pointer(0f));
+            Host.PressMouse();
+            int frame = 0;
+            Assert.True(RunUntil(() => EndMenu().triggers.Count > 0, 40f, () => Host.MoveMouse(Program.Pointer(++frame * Host.FrameTime))));
+            Assert.Equal(new[] { "LevelCompelete" }, EndMenu().triggers);
+            InGameUI ui = InGameUI.Instance;
+            Assert.Equal(PlayerPrefs.GetInt("Stars").ToString(), ui.txtStars.text);
+            Assert.Equal(Color.green, ui.txtGameOver.color);
+            Assert.Equal("100 %", GameObject.Find("KillStatus").GetComponentInChildren<Text>().text);
+            Assert.Equal("ObjectiveDone", Find<Image>("NoDamageStatus").sprite.name);
+            foreach (string objective in new[] { "2_KillObjective", "2_NoDamageObjective", "2_BombObjective" })
+            {
+                Assert.Equal(1, PlayerPrefs.GetInt(objective));
+            }
+            Assert.Equal(2, PlayerPrefs.GetInt("currentLevel"));
+            Assert.Equal(-1, PlayerPrefs.GetInt("Rated"));
+            Assert.Contains("LevelCompelete", GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played);
+
+            ui.Reset();
+            Host.Step();
+            Assert.NotSame(ui, InGameUI.Instance);
+            Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Host.ReleaseMouse();
+            Host.Step();
+            Host.PressMouse();
+            Host.Step();
+            InGameUI.Instance.Hanger();
+            InGameUI.Instance.LevelSelect();
+            Host.Step();
+            Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(1, PlayerPrefs.GetInt("DirectToHanger"));
+            Assert.Equal(1, PlayerPrefs.GetInt("DirectToLevelSelect"));
+        }
     }
 }
