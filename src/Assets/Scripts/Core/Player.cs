@@ -255,7 +255,7 @@ public class Player : StateMachine
         }
         else
         {
-            MissileLauncher launcher = gameObject.GetComponent<MissileLauncher>();
+            MissileLauncher launcher = gameObject.GetComponentInChildren<MissileLauncher>();
             if(launcher)
             {
                 Destroy(launcher);
