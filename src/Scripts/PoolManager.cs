@@ -114,7 +114,7 @@ public class PoolManager : MonoBehaviour {
 	int poolIndex( PooledObject obj ) {	
 		int index = -1;
 		if ( obj != PooledObject.None ) {
-			poolMap.TryGetValue(obj, out index);
+			index = poolMap[obj];
 			if ( index == -1 ) {
 				Debug.LogError("Key " + obj.ToString() + " not found.");
 			}
