@@ -63,13 +63,7 @@ namespace Game.Tests
         [Fact]
         public void G4_TurretFiresBurstsAtThePlayerAndHurtsIt()
         {
-            Open(() =>
-            {
-                Scenes.Level(Harmless(), null);
-                MoveSpawner("TankSpawner", 32f);
-                Find<Spawner>("TankSpawner").spawneePrefab.AddComponent<Interceptor>();
-            });
-            Begin(8f);
+            OpenUnderTankFire(Harmless());
             var shots = new List<float>();
             RunUntil(() => shots.Count == 3, 6f, () =>
             {
@@ -171,6 +165,102 @@ namespace Game.Tests
             Assert.Equal(0.28f, fill.fillAmount, 3);
             Assert.Equal(0.08f, cannon.shootInterval, 3);
             Assert.Contains("Talk", Find<Animator>("Bisim").triggers);
+        }
+
+        // rules: a pooled enemy takes no damage while invincible, dies once at 0 hp and goes back to its pool; pools are bounded;
+        // a missile flying off the side of the screen goes back to its pool
+        [Fact]
+        public void PooledEnemiesDieOnceAndReturnToTheirPool()
+        {
+            Open();
+            Begin();
+            ObjectPool pool = PoolManager.Instance.GetPool(Pool.Enemy_Plane_Mig_21);
+            var far = new Vector3(0f, 500f, 0f);
+            GameObject plane = pool.GetInstance(far, Quaternion.identity);
+            var enemy = plane.GetComponent<EnemyNormal>();
+            enemy.Reset();
+            Host.Step();
+            int deaths = 0;
+            enemy.OnDamagebaleDied += () => deaths++;
+            enemy.isInvincible = true;
+            enemy.TakeDamage(50);
+            Assert.Equal(1f, enemy.GetHpRatio());
+            enemy.isInvincible = false;
+            enemy.TakeDamage(60);
+            Assert.Equal(0.4f, enemy.GetHpRatio(), 3);
+            enemy.TakeDamage(60);
+            enemy.TakeDamage(60);
+            Assert.Equal(0f, enemy.GetHpRatio());
+            Assert.Equal(1, deaths);
+            Assert.False(plane.activeSelf);
+            Assert.Equal(3, PoolManager.Instance.transform.Find("Pool_Star").Cast<Transform>().Count(t => t.gameObject.activeSelf));
+
+            Assert.Same(plane, pool.GetInstance(far, Quaternion.identity));
+            for (int i = 1; i < pool.maxInstanceCount; i++)
+            {
+                Assert.NotNull(pool.GetInstance(far, Quaternion.identity));
+            }
+            Assert.Null(pool.GetInstance(far, Quaternion.identity));
+            Assert.Null(PoolManager.Instance.GetPool(Pool.Enemy_Tank));
+
+            Vector3 centre = Camera.main.transform.position;
+            var missile = PoolManager.Instance.GetPool(Pool.Bullet_Missile).GetInstance(new Vector3(centre.x, centre.y, 0f), Quaternion.Euler(0f, 0f, -90f)).GetComponent<Missile>();
+            missile.maximumSpeed = 20f;
+            missile.Reset();
+            Assert.True(RunUntil(() => !missile.gameObject.activeSelf, 3f));
+        }
+
+        // rules: a colliding enemy hurts the player and dies; at low hp a merciful enemy's death drops health that heals
+        [Fact]
+        public void RammedPlanesHurtAndTheMercifulOneDropsHealth()
+        {
+            EnemyBase.Mercy = false;
+            Open(() =>
+            {
+                Scenes.Level(Harmless(), null);
+                MoveSpawner("TankSpawner", 1000f);
+            });
+            Begin();
+            Func<float> hp = () => PlayerDamageable.Instance.GetHpRatio();
+            Action ram = () =>
+            {
+                GameObject plane = Active("CollidingEnemy").FirstOrDefault();
+                Vector3 p = plane ? plane.transform.position - Camera.main.transform.position : new Vector3(0f, 10f, 0f);
+                Aim(p.x, p.y);
+            };
+            Assert.True(RunUntil(() => hp() < 1f, 12f, ram));
+            Assert.Equal(0.6f, hp(), 3);
+            Assert.True(RunUntil(() => hp() < 0.6f, 6f, ram));
+            Assert.Equal(0.2f, hp(), 3);
+            Assert.True(EnemyBase.Mercy);
+            Run(0.2f);
+            Assert.Equal(0.3f, hp(), 3);
+            Assert.False(EnemyBase.Mercy);
+            Assert.Contains("HealthPickup", GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played);
+            Assert.Equal(25f, ObjectiveManager.Instance.DestroyedEnemyPercent());
+        }
+
+        // rules: a loot crate shot down drops one pickup chosen by weight (a weight of 0 never), besides its stars
+        [Fact]
+        public void LootCrateDropsWeightedLoot()
+        {
+            Open(() =>
+            {
+                Scenes.Level(1);
+                var crate = Scenes.Make("Crate", null, typeof(BoxCollider2D));
+                crate.transform.position = new Vector3(0f, 12f, 0f);
+                var loot = crate.AddComponent<LootDropper>();
+                Scenes.Set(loot, "lootIDs", new[] { Pool.Pickup_Health, Pool.Pickup_FireRate });
+                Scenes.Set(loot, "lootChances", new[] { 0, 1 });
+                Scenes.Set(loot, "emptyChance", 0f);
+                loot.maxHp = 20;
+            });
+            Begin();
+            Assert.True(RunUntil(() => !GameObject.Find("Crate"), 2f));
+            Func<string, int> active = name => PoolManager.Instance.transform.Find(name).Cast<Transform>().Count(t => t.gameObject.activeSelf);
+            Assert.Equal(1, active("Pool_FireRatePickup"));
+            Assert.Equal(0, active("Pool_HealthPickup"));
+            Assert.Equal(3, active("Pool_Star"));
         }
     }
 }

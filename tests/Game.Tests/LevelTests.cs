@@ -38,6 +38,18 @@ namespace Game.Tests
             Host.MoveMouse(Camera.main.WorldToScreenPoint(new Vector3(x, camera.y + y - 0.5f, 0f)));
         }
 
+        /// <summary>The level with the tank right at the start, leading its aim with an interceptor; the player off to its side.</summary>
+        protected void OpenUnderTankFire(PlayerStats stats, UpgradeStats upgrades = null)
+        {
+            Open(() =>
+            {
+                Scenes.Level(stats, upgrades);
+                GameObject.Find("TankSpawner").transform.position = new Vector3(0f, 32f, 0f);
+                Find<Spawner>("TankSpawner").spawneePrefab.AddComponent<Interceptor>();
+            });
+            Begin(8f);
+        }
+
         protected static void Run(float seconds) { Host.Step((int)Math.Round(seconds / Host.FrameTime)); }
 
         protected static bool RunUntil(Func<bool> done, float seconds, Action each = null)
@@ -232,6 +244,96 @@ namespace Game.Tests
             Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(1, PlayerPrefs.GetInt("DirectToHanger"));
             Assert.Equal(1, PlayerPrefs.GetInt("DirectToLevelSelect"));
+        }
+
+        float UnderTankFire(PlayerStats stats, UpgradeStats upgrades)
+        {
+            OpenUnderTankFire(stats, upgrades);
+            Assert.True(RunUntil(() => Find<Animator>("BloodOverlay").triggers.Count == 2, 6f));
+            return PlayerDamageable.Instance.GetHpRatio();
+        }
+
+        // G12: the God toggle and PlayerStats' invincibility keep the player unharmed under fire; kinda-invincible heals back
+        [Fact]
+        public void G12_GodModeAndInvincibleStatsUnderFire()
+        {
+            PlayerPrefs.SetInt("GodBt_toggleState", 1);
+            Assert.Equal(1f, UnderTankFire(null, Scenes.Upgrades()));
+
+            Host.Reset();
+            PlayerStats stats = Scenes.DebugStats();
+            stats.isInvincible = true;
+            stats.missileLauncherStats = null;
+            Assert.Equal(1f, UnderTankFire(stats, null));
+            Assert.Null(player.GetComponentInChildren<MissileLauncher>());
+
+            Host.Reset();
+            stats.isInvincible = false;
+            stats.isKindaInvincible = true;
+            Assert.Equal(0.95f, UnderTankFire(stats, null), 3);
+            Assert.NotNull(player.GetComponent<DoubleJeopardy>());
+        }
+
+        // rules: death while half-paused ends the game: game-over screen, normal time, no more pausing, nothing saved; back to the menu
+        [Fact]
+        public void DeathWhileHalfPausedEndsInGameOver()
+        {
+            Open();
+            Begin();
+            Host.ReleaseMouse();
+            Run(0.2f);
+            Assert.True(Time.timeScale < 1f);
+            PlayerDamageable.Instance.TakeDamage(100);
+            Run(0.5f);
+            Assert.False(player);
+            Assert.Equal(new[] { "Gameover" }, EndMenu().triggers);
+            Assert.Equal(Color.red, InGameUI.Instance.txtGameOver.color);
+            Assert.Equal("0", GameObject.Find("NoDamageStatus").GetComponentInChildren<Text>().text);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Null(GameObject.Find("PauseMenu"));
+            Host.PressMouse();
+            Host.Step();
+            Host.ReleaseMouse();
+            Run(3.2f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(ShmupCamera.Instance.isMoving);
+            Assert.False(PlayerPrefs.HasKey("2_KillObjective"));
+            Assert.False(PlayerPrefs.HasKey("currentLevel"));
+
+            InGameUI.Instance.ReturnToMenu();
+            Host.Step();
+            Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        }
+
+        // rules: a stationary boss left behind ends the level; objectives come from the counts: a bombed target, no damage, too few kills
+        [Fact]
+        public void ObjectivesAreEvaluatedFromWhatTheLevelCounted()
+        {
+            PlayerPrefs.SetInt("currentLevel", 5);
+            PlayerStats stats = Scenes.DebugStats();
+            stats.maxHp = 1000;
+            stats.missileLauncherStats = null;
+            Open(() =>
+            {
+                Scenes.Level(stats, null);
+                GameObject.Find("BossSpawner").transform.position = new Vector3(0f, 40f, 0f);
+                Find<BossSpawner>("BossSpawner").spawneePrefab.GetComponent<EnemyBoss>().type = EnemyBoss.BossType.Stationary;
+                var depot = Scenes.Make("Depot", null, typeof(BoxCollider2D), typeof(EnemyNormal), typeof(BombTarget));
+                depot.transform.position = new Vector3(8f, 12f, 0f);
+                depot.layer = Scenes.EnemyLayer;
+            });
+            Begin(8f);
+            Assert.True(RunUntil(() => EndMenu().triggers.Count > 0, 20f, () => Aim(8f, -14f)));
+            Assert.Equal(new[] { "LevelCompelete" }, EndMenu().triggers);
+            Assert.NotNull(GameObject.Find("LevelEndMarker").transform.parent);
+            Assert.Equal(1, ObjectiveManager.Instance.BombedTargetCount());
+            Assert.Equal("1 / 1", GameObject.Find("BombStatus").GetComponentInChildren<Text>().text);
+            Assert.Equal(1, PlayerPrefs.GetInt("2_BombObjective"));
+            Assert.Equal("ObjectiveFailed", Find<Image>("KillStatus").sprite.name);
+            Assert.Equal(0, PlayerPrefs.GetInt("2_KillObjective"));
+            Assert.Equal(1, PlayerPrefs.GetInt("2_NoDamageObjective"));
+            Assert.Equal(Color.gray, InGameUI.Instance.txtGameOver.color);
+            Assert.Equal(5, PlayerPrefs.GetInt("currentLevel"));
         }
     }
 }
