@@ -112,7 +112,8 @@ public static class Program
     static void Listen()
     {
         LevelManager.OnLevelBegin += count => Say("level has " + count + " enemies to destroy");
-        GameController.OnLevelBegin += () => Say("level begun: first press, the camera scrolls and the player descends");
+        GameController.OnLevelBegin += () => Say("level begun on the first press: camera moving " + ShmupCamera.Instance.isMoving
+            + ", the jet descends from height " + -PlayerSpawner.Instance.Player.transform.Find("Jet").localPosition.z);
         GameController.OnHalfPaused += () => { paused = true; Say("released: half-paused"); };
         GameController.OnHalfUnpaused += () => { if (paused) Say("pressed again: resumed, time scale " + Time.timeScale.ToString("0.00")); paused = false; };
         Damageable.OnDamageableDied += go => Say("destroyed " + go.name + " at " + Place(go.transform.position));
@@ -133,7 +134,7 @@ public static class Program
         {
             Say("objective " + objective + " saved: " + PlayerPrefs.GetInt(index + "_" + objective));
         }
-        Say("saved stars " + PlayerPrefs.GetInt("Stars") + ", unlocked up to level index " + PlayerPrefs.GetInt("currentLevel", 1)
+        Say("saved stars " + PlayerPrefs.GetInt("Stars") + ", currentLevel (levels unlocked) " + PlayerPrefs.GetInt("currentLevel", 1)
             + ", rate flag " + PlayerPrefs.GetInt("Rated"));
     }
 }

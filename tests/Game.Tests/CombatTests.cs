@@ -86,7 +86,24 @@ namespace Game.Tests
             Assert.True(ObjectiveManager.Instance.HasTakenDamage());
         }
 
-        // G4: SAM and multi launchers fire missiles that home on the player
+        static GameObject LauncherSite<T>(string name) where T : MissileLauncher
+        {
+            var site = Scenes.Prefab(name, typeof(BoxCollider2D), typeof(EnemyNormal));
+            site.layer = Scenes.EnemyLayer;
+            site.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+            Scenes.Make("FirePlaceA", site.transform).transform.localPosition = new Vector3(-1f, 0f, 0f);
+            Scenes.Make("FirePlaceB", site.transform).transform.localPosition = new Vector3(1f, 0f, 0f);
+            T launcher = site.AddComponent<T>();
+            Scenes.Set(launcher, "bulletId", Pool.Bullet_Missile);
+            if (launcher is MissileLauncherMulti) Scenes.Set(launcher, "additionalFirePlaces", new[] { site.transform.GetChild(0), site.transform.GetChild(1) });
+            launcher.lateralForce = 60f;
+            launcher.maximumSpeed = 20f;
+            launcher.shootInterval = 5f;
+            launcher.damage = 15;
+            return site;
+        }
+
+        // G4: a SAM and a multi launcher fire missiles that home on the player
         [Fact]
         public void G4_MissileLaunchersFireHomingMissiles()
         {
@@ -94,27 +111,16 @@ namespace Game.Tests
             {
                 Scenes.Level(Harmless(), null);
                 MoveSpawner("TankSpawner", 32f);
-                var site = Find<Spawner>("TankSpawner");
-                site.spawneePrefab = Scenes.Prefab("SamSite", typeof(BoxCollider2D), typeof(EnemyNormal));
-                UnityEngine.Object.DestroyImmediate(site.GetComponent<TrackerModifier>());
-                site.spawneePrefab.layer = Scenes.EnemyLayer;
-                site.spawneePrefab.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
-                Scenes.Make("FirePlaceA", site.spawneePrefab.transform).transform.localPosition = new Vector3(-1f, 0f, 0f);
-                Scenes.Make("FirePlaceB", site.spawneePrefab.transform).transform.localPosition = new Vector3(1f, 0f, 0f);
-                var launcher = site.spawneePrefab.AddComponent<MissileLauncherMulti>();
-                Scenes.Set(launcher, "bulletId", Pool.Bullet_Missile);
-                Scenes.Set(launcher, "additionalFirePlaces", new[] { site.spawneePrefab.transform.GetChild(0), site.spawneePrefab.transform.GetChild(1) });
-                launcher.lateralForce = 60f;
-                launcher.maximumSpeed = 20f;
-                launcher.shootInterval = 5f;
-                launcher.damage = 15;
+                UnityEngine.Object.DestroyImmediate(GameObject.Find("TankSpawner").GetComponent<TrackerModifier>());
+                Find<Spawner>("TankSpawner").spawneePrefab = LauncherSite<MissileLauncherMulti>("MultiSite");
+                Scenes.Spawner<Spawner>(null, "SamSpawner", new Vector3(-8f, 32f, 0f), 1, 1f).spawneePrefab = LauncherSite<SAM>("SamSite");
             });
             Begin(10f);
             Func<Missile[]> missiles = () => Active("EnemyBullet").Where(m => m.layer == Scenes.EnemyBulletLayer).Select(m => m.GetComponent<Missile>()).ToArray();
-            Assert.True(RunUntil(() => missiles().Length == 2, 3f));
+            Assert.True(RunUntil(() => missiles().Length == 3, 3f));
             Assert.All(missiles(), m => Assert.Equal(player.transform, m.target));
-            Assert.True(RunUntil(() => PlayerDamageable.Instance.GetHpRatio() < 0.8f, 4f));
-            Assert.Equal(0.7f, PlayerDamageable.Instance.GetHpRatio(), 3);
+            Assert.True(RunUntil(() => missiles().Length == 0, 4f));
+            Assert.Equal(0.55f, PlayerDamageable.Instance.GetHpRatio(), 3);
         }
 
         // G5: player missiles (at the registry's target) and bullets damage the tank: hp bar, text, then its death
