@@ -83,8 +83,13 @@ namespace Game.Tests
             Run(0.5f);
             Assert.Equal(0f, Camera.main.transform.position.y);
 
-            Begin();
+            Aim(0f, -14f);
+            Host.PressMouse();
+            Run(0.5f);
             Assert.True(ShmupCamera.Instance.isMoving);
+            Assert.InRange(player.transform.Find("Jet").localPosition.z, -40f, -10f);
+            Assert.False(cannon.enabled);
+            Run(0.7f);
             Assert.True(Camera.main.transform.position.y > 10f);
             Assert.Equal(0f, player.transform.Find("Jet").localPosition.z, 3);
             Assert.True(cannon.enabled);
