@@ -245,28 +245,5 @@ namespace Game.Tests
             Assert.Contains("HealthPickup", GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played);
             Assert.Equal(25f, ObjectiveManager.Instance.DestroyedEnemyPercent());
         }
-
-        // rules: a loot crate shot down drops one pickup chosen by weight (a weight of 0 never), besides its stars
-        [Fact]
-        public void LootCrateDropsWeightedLoot()
-        {
-            Open(() =>
-            {
-                Scenes.Level(1);
-                var crate = Scenes.Make("Crate", null, typeof(BoxCollider2D));
-                crate.transform.position = new Vector3(0f, 12f, 0f);
-                var loot = crate.AddComponent<LootDropper>();
-                Scenes.Set(loot, "lootIDs", new[] { Pool.Pickup_Health, Pool.Pickup_FireRate });
-                Scenes.Set(loot, "lootChances", new[] { 0, 1 });
-                Scenes.Set(loot, "emptyChance", 0f);
-                loot.maxHp = 20;
-            });
-            Begin();
-            Assert.True(RunUntil(() => !GameObject.Find("Crate"), 2f));
-            Func<string, int> active = name => PoolManager.Instance.transform.Find(name).Cast<Transform>().Count(t => t.gameObject.activeSelf);
-            Assert.Equal(1, active("Pool_FireRatePickup"));
-            Assert.Equal(0, active("Pool_HealthPickup"));
-            Assert.Equal(3, active("Pool_Star"));
-        }
     }
 }

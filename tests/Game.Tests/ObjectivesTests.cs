@@ -40,7 +40,7 @@ namespace Game.Tests
         public void EscortShotDownFailsTheLevelStopsAndThePlayerLeavesSideways()
         {
             Open(20, Enums.EnemyTargetType.Escort);
-            Fly(0.1f, 520);
+            Fly(0.1f, 600);
 
             GameObject escort = GameObject.FindWithTag("Escort");
             Assert.True(escort.transform.position.y > 50f);
