@@ -11,8 +11,6 @@ public class EffectsTests : EngineTest
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    static T Set<T>(T o, string f, object v) { o.GetType().GetField(f, Any).SetValue(o, v); return o; }
-
     static T Make<T>(string name, params System.Type[] types) where T : Component => new GameObject(name, types).AddComponent<T>();
 
     static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.ToString());
@@ -68,7 +66,7 @@ public class EffectsTests : EngineTest
             fps = Make<FPS>("FPS", typeof(Text)).GetComponent<Text>();
             black = new GameObject("Black", typeof(Image)).GetComponent<Image>();
             black.gameObject.SetActive(false);
-            Set(Set(Make<FadeBlackOut>("Fader"), "black", black), "fadeDuration", 1f);
+            Scenes.Set(Scenes.Set(Make<FadeBlackOut>("Fader"), "black", black), "fadeDuration", 1f);
             radar = new GameObject("Radar").transform;
             var a = Make<AniamtionDelay>("Blip");
             a.radar = radar; a.radarRotation = 90;
@@ -186,10 +184,10 @@ public class EffectsTests : EngineTest
             {
                 var crate = Make<LootDropper>("Crate", typeof(BoxCollider2D));
                 crate.transform.position = Vector3.right * 3 * i;
-                Set(crate, "lootIDs", new[] { Id.Pickup_FireRate, Id.Pickup_Health });
-                Set(Set(crate, "lootChances", new[] { i, 1 - i }), "emptyChance", 0f);
+                Scenes.Set(crate, "lootIDs", new[] { Id.Pickup_FireRate, Id.Pickup_Health });
+                Scenes.Set(Scenes.Set(crate, "lootChances", new[] { i, 1 - i }), "emptyChance", 0f);
             }
-            Set(GameObject.Find("Crate").AddComponent<DecalOnDeath>(), "explosionDecal", Scenes.Prefab("Crater"));
+            Scenes.Set(GameObject.Find("Crate").AddComponent<DecalOnDeath>(), "explosionDecal", Scenes.Prefab("Crater"));
         });
         Shoot(Vector3.zero);
         Shoot(Vector3.right * 3);

@@ -19,6 +19,8 @@ namespace Game.Tests
             Host.Reset();
         }
 
+        protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+
         /// <summary>Presses and releases the pointer over the object, as a player's tap.</summary>
         protected static void Click(GameObject target)
         {

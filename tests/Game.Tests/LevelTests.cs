@@ -62,8 +62,6 @@ namespace Game.Tests
             return done();
         }
 
-        protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
-
         protected static GameObject[] Active(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
     }
 

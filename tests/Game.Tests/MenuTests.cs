@@ -26,7 +26,6 @@ namespace Game.Tests
 
         static string Scene { get { return SceneManager.GetActiveScene().name; } }
         static Vector3 CameraAt { get { return Camera.main.transform.position; } }
-        static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
         static System.Collections.Generic.List<string> Voice
         {
             get { return GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played; }
@@ -93,13 +92,13 @@ namespace Game.Tests
                 Escape();
                 Assert.Equal(new Vector3(0, 0, -10), CameraAt);
             }
-            Assert.Contains("Roll", Get<Animation>("CreditsRoll").played);
+            Assert.Contains("Roll", Find<Animation>("CreditsRoll").played);
             Assert.False(Application.quitRequested);
             Escape();
             Assert.True(Application.quitRequested);
 
             Tap("GalleryBt");
-            Assert.Contains("BasicLoading", Get<Animator>("BasicLoading").triggers);
+            Assert.Contains("BasicLoading", Find<Animator>("BasicLoading").triggers);
             Host.Step(80);
             Assert.Equal("Gallery", Scene);
             OpenMenu();
@@ -117,27 +116,27 @@ namespace Game.Tests
             OpenMenu();
             Tap("StartBt");
             Host.Step(30);
-            Assert.Equal(Fa.faConvert("سوسنگرد"), Get<TextMesh>("MissionName").text);
-            Assert.Contains(Fa.faConvert("سوسنگرد"), Get<TextMesh>("LevelDescription").text);
+            Assert.Equal(Fa.faConvert("سوسنگرد"), Find<TextMesh>("MissionName").text);
+            Assert.Contains(Fa.faConvert("سوسنگرد"), Find<TextMesh>("LevelDescription").text);
 
             Tap("NextBt");
             Host.Step(30);
             Assert.Equal(new Vector3(-10, 8, -10), CameraAt);
-            Assert.Equal(Fa.faConvert("مروارید"), Get<TextMesh>("MissionName").text);
+            Assert.Equal(Fa.faConvert("مروارید"), Find<TextMesh>("MissionName").text);
             Assert.False(GameObject.Find("StartLevelBt"));
             Tap("PreviousBt");
             Host.Step(30);
             Tap("StartLevelBt");
             Assert.Equal(2, PlayerPrefs.GetInt("LastLevel"));
             Assert.Contains("StartButton", Voice);
-            var loading = Get<Animator>("Loading");
+            var loading = Find<Animator>("Loading");
             Assert.Equal(new[] { "Loading" }, loading.triggers);
             Host.Step(360);
             Assert.Equal(new[] { "Loading", "Loaded" }, loading.triggers);
 
-            Get<SetPilotName>("Pilot").SavePilotName();
+            Find<SetPilotName>("Pilot").SavePilotName();
             Assert.Equal("سرگرد کیوان آریانفر", PlayerPrefs.GetString("PilotName"));
-            Get<Menu>("Menu").GoToLevel();
+            Find<Menu>("Menu").GoToLevel();
             Host.Step();
             Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal("Level2", Scene);
@@ -167,14 +166,14 @@ namespace Game.Tests
             Assert.False(mark("4", 1).enabled);
 
             Menu.NextLevel();
-            Assert.Equal(Fa.faConvert("خرمشهر"), Get<TextMesh>("MissionLocation").text);
+            Assert.Equal(Fa.faConvert("خرمشهر"), Find<TextMesh>("MissionLocation").text);
             Menu.StartLevel();
             Assert.False(PlayerPrefs.HasKey("LastLevel"));
             Assert.Equal("TargetMiss", Voice[Voice.Count - 1]);
             for (int i = 0; i < 5; i++) Menu.NextLevel();
-            Assert.Equal(Fa.faConvert("اچ-3"), Get<TextMesh>("MissionName").text);
+            Assert.Equal(Fa.faConvert("اچ-3"), Find<TextMesh>("MissionName").text);
             for (int i = 0; i < 8; i++) Menu.PreviousLevel();
-            Assert.Equal(Fa.faConvert("شعیبیه"), Get<TextMesh>("MissionName").text);
+            Assert.Equal(Fa.faConvert("شعیبیه"), Find<TextMesh>("MissionName").text);
         }
 
         // M6
@@ -187,16 +186,16 @@ namespace Game.Tests
             Tap("MusicOption");
             Tap("AudioOption");
             Tap("GodBt");
-            Assert.Equal("MusicOptionOff", Get<SpriteRenderer>("MusicOption").sprite.name);
+            Assert.Equal("MusicOptionOff", Find<SpriteRenderer>("MusicOption").sprite.name);
             Assert.Equal(0, PlayerPrefs.GetInt("MusicOn"));
             Assert.Equal(0, PlayerPrefs.GetInt("SoundOn"));
             Assert.Equal(1, PlayerPrefs.GetInt("GodBt_toggleState"));
             Tap("MusicOption");
-            Assert.Equal("MusicOptionOn", Get<SpriteRenderer>("MusicOption").sprite.name);
+            Assert.Equal("MusicOptionOn", Find<SpriteRenderer>("MusicOption").sprite.name);
             Assert.Equal(1, PlayerPrefs.GetInt("MusicOn"));
 
             OpenMenu();
-            Assert.Equal("GodBtOff", Get<SpriteRenderer>("GodBt").sprite.name);
+            Assert.Equal("GodBtOff", Find<SpriteRenderer>("GodBt").sprite.name);
             PlayerPrefs.SetInt("currentLevel", 6);
             OpenMenu();
             Assert.False(GameObject.Find("GodBt"));

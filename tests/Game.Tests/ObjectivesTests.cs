@@ -23,8 +23,6 @@ namespace Game.Tests
 
         static int Saved(string objective) { return PlayerPrefs.GetInt(SceneManager.GetActiveScene().buildIndex + "_" + objective); }
 
-        static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
-
         static void Shoot(GameObject escort, Enums.EnemyTargetType targetType)
         {
             var missile = PoolManager.Instance.GetPool(PoolManager.PooledObject.Bullet_Missile)
@@ -46,9 +44,9 @@ namespace Game.Tests
             Assert.True(escort.transform.position.y > 50f);
             Assert.Equal(0f, escort.GetComponent<PatternFollower>().speed);
             Assert.Equal("EscortWreck", escort.GetComponent<MeshFilter>().mesh.name);
-            Assert.Contains("EscortHit", Get<Animation>("EscortBar").played);
+            Assert.Contains("EscortHit", Find<Animation>("EscortBar").played);
             Assert.Equal(1f, GameObject.Find("EscortBar").transform.GetChild(0).GetComponent<Image>().fillAmount);
-            Assert.Contains("Gameover", Get<Animator>("LevelEndMenu").triggers);
+            Assert.Contains("Gameover", Find<Animator>("LevelEndMenu").triggers);
             Assert.True(PlayerSpawner.Instance.Player.transform.position.x < -30f);
             Assert.False(ShmupCamera.Instance.isMoving);
             Assert.Equal(0, Saved("EscortObjective"));
@@ -73,7 +71,7 @@ namespace Game.Tests
             Assert.True(GameObject.Find("PauseMenu"));
             Shoot(escort, Enums.EnemyTargetType.Escort);
             Assert.True(damageable.IsDead);
-            Assert.Contains("Gameover", Get<Animator>("LevelEndMenu").triggers);
+            Assert.Contains("Gameover", Find<Animator>("LevelEndMenu").triggers);
             Assert.Empty(Host.Errors);
         }
 
@@ -84,14 +82,14 @@ namespace Game.Tests
             Open(200, Enums.EnemyTargetType.Player, new Vector3(0f, 20f, 0f), new Vector3(0f, 25f, 0f));
             Fly(0.5f, 480);
 
-            Assert.Contains("LevelCompelete", Get<Animator>("LevelEndMenu").triggers);
+            Assert.Contains("LevelCompelete", Find<Animator>("LevelEndMenu").triggers);
             Assert.Equal(2, ObjectiveManager.Instance.TotalBombTargetCount());
             Assert.Equal(2, ObjectiveManager.Instance.BombedTargetCount());
             Assert.True(ObjectiveManager.Instance.objectives[2].Evaluate());
-            Assert.Equal("ObjectiveDone", Get<Image>("BombStatus").sprite.name);
+            Assert.Equal("ObjectiveDone", Find<Image>("BombStatus").sprite.name);
             Assert.Equal("2 / 2", GameObject.Find("BombStatus").GetComponentInChildren<Text>().text);
             Assert.Equal(1, Saved("BombObjective"));
-            Assert.Equal("ObjectiveDone", Get<Image>("EscortStatus").sprite.name);
+            Assert.Equal("ObjectiveDone", Find<Image>("EscortStatus").sprite.name);
             Assert.Equal(1, Saved("EscortObjective"));
             Assert.Empty(Host.Errors);
         }
@@ -104,7 +102,7 @@ namespace Game.Tests
 
             Assert.Equal(1, ObjectiveManager.Instance.BombedTargetCount());
             Assert.Equal(2, ObjectiveManager.Instance.TotalBombTargetCount());
-            Assert.Equal("ObjectiveFailed", Get<Image>("BombStatus").sprite.name);
+            Assert.Equal("ObjectiveFailed", Find<Image>("BombStatus").sprite.name);
             Assert.Equal("1 / 2", GameObject.Find("BombStatus").GetComponentInChildren<Text>().text);
             Assert.Equal(0, Saved("BombObjective"));
             Objective bomb = ObjectiveManager.Instance.objectives[2];
