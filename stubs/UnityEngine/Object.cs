@@ -178,7 +178,7 @@ namespace UnityEngine
         public T GetComponentInParent<T>(bool includeInactive = false)
         {
             T found = GetComponent<T>();
-            if (found != null && !(found is Object o && !o)) return found;
+            if (found != null) return found;
             for (Transform p = transform.parent; p != null; p = p.parent)
             {
                 if (!includeInactive && !p.gameObject.activeSelf) continue;
