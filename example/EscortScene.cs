@@ -3,30 +3,29 @@ using UnityEngine.UI;
 using Pool = PoolManager.PooledObject;
 
 /// <summary>
-/// A short escort level, built from the level's builders: the escort flies up ahead of the player along its
-/// pattern (its bar on the HUD, its status on the level end menu), a tank ahead aims at the escort or at the
-/// player, ground targets wait to be bombed, and a level end marker stands in for the boss. The player has only
-/// the main cannon, which shoots straight ahead.
+/// A short escort level (Level2), built from the level's builders: the escort flies up ahead of the player along its
+/// pattern (its bar on the HUD, its status on the level end menu), a tank ahead aims at the escort, two ground
+/// targets wait to be bombed, and a level end marker stands in for the boss. The player is made from the hangar's
+/// upgrade table.
 /// </summary>
 public static partial class Scenes
 {
-    public static void EscortLevel(int escortHp, Enums.EnemyTargetType tankTarget, params Vector3[] bombTargets)
+    public static void EscortLevel()
     {
         Layers();
         CameraRig();
         Managers();
         Pools(LevelPools());
-        var stats = DebugStats();
-        stats.missileLauncherStats = null;
-        PlayerSpawner(PlayerPrefab(), stats, null);
+        PlayerSpawner(PlayerPrefab(), null, Upgrades());
         InGameUI ui = Hud();
         Objectives(70f);
         var waves = Make("LevelManager", null, typeof(LevelManager));
-        TankSpawner(waves.transform, new Vector3(0f, 60f, 0f)).GetComponent<TrackerModifier>().targetType = tankTarget;
-        foreach (Vector3 position in bombTargets) GroundTarget(position);
+        TankSpawner(waves.transform, new Vector3(0f, 60f, 0f)).GetComponent<TrackerModifier>().targetType = Enums.EnemyTargetType.Escort;
+        GroundTarget(new Vector3(0f, 20f, 0f));
+        GroundTarget(new Vector3(6f, 25f, 0f));
         Make("LevelEndMarker", null, typeof(BoxCollider2D), typeof(LevelEndMarker)).transform.position = new Vector3(0f, 40f, 0f);
 
-        var spawner = EscortSpawner(new Vector3(0f, 31f, 0f), escortHp);
+        var spawner = EscortSpawner(new Vector3(0f, 31f, 0f), 20);
         var bar = Ui("EscortBar", ui.transform, 360f, 1180f, 200f, 30f, typeof(Image));
         Clips(bar, "EscortHit");
         Ui("Fill", bar.transform, 0f, 0f, 200f, 30f, typeof(Image)).GetComponent<Image>().fillAmount = 0f;

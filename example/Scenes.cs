@@ -9,7 +9,8 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-    /// <summary>Adds the scenes in build order: the splash, the menu, the levels at index level + 1, the prologue, the gallery.</summary>
+    /// <summary>Adds the scenes in build order: the splash, the menu, the levels at index level + 1 (Level2 is the escort
+    /// level), the prologue, the gallery.</summary>
     public static void Register()
     {
         Host.AddScene("Splash", Splash);
@@ -17,7 +18,7 @@ public static partial class Scenes
         for (int i = 1; i <= 7; i++)
         {
             int level = i;
-            Host.AddScene("Level" + level, () => Level(level));
+            Host.AddScene("Level" + level, level == 2 ? (Action)EscortLevel : () => Level(level));
         }
         Host.AddScene("Prologue", Prologue);
         Host.AddScene("Gallery", Gallery);

@@ -68,6 +68,34 @@ namespace Game.Tests
             Assert.Empty(Host.Errors);
         }
 
+        // M4 with G1: upgrades bought in the hangar make the player of the level started from level select, cannon level 5 with the last bullet
+        [Fact]
+        public void HangarUpgradesMakeThePlayerOfTheLevelStartedFromLevelSelect()
+        {
+            OpenHangar(160);
+            for (int i = 0; i < 5; i++) Tap("Cannon/LevelUp Button");
+            Tap("Health/LevelUp Button");
+            Assert.Equal(0, PlayerPrefs.GetInt("Stars"));
+            Host.PressKey(KeyCode.Escape);
+            Host.Step();
+            Host.ReleaseKey(KeyCode.Escape);
+            Host.Step(30);
+            Click(GameObject.Find("StartLevelBt"));
+            Host.Step(160);
+            GameObject.Find("Menu").GetComponent<Menu>().GoToLevel();
+            Host.Step(2);
+
+            Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            UpgradeStats table = Scenes.Upgrades();
+            var cannon = PlayerSpawner.Instance.Player.GetComponentInChildren<MainCannon>();
+            Assert.Equal(table.mainCannonDamages[5], cannon.damage);
+            Assert.Equal(table.mainCannonIntervals[5], cannon.shootInterval);
+            Assert.Equal(table.healthUpgrades[1], PlayerDamageable.Instance.maxHp);
+            Assert.Equal("PlayerBullet5", PoolManager.Instance.GetPool(PoolManager.PooledObject.Bullet_Default).prefab.name);
+            Assert.Null(PlayerSpawner.Instance.Player.GetComponent<Magnet>());
+            Assert.Empty(Host.Errors);
+        }
+
         // M5: a fighter is bought with stars, then selected; too few stars are refused
         [Fact]
         public void BuyButtonBuysThenSelectsAFighter()

@@ -7,7 +7,8 @@ using Pool = PoolManager.PooledObject;
 
 namespace Game.Tests
 {
-    /// <summary>Opens the example's level scene (build index 2) and plays it as a player would.</summary>
+    /// <summary>Opens the example's level scene (build index 2), by default with the player made from the tests' PlayerStats
+    /// (a fast cannon, missiles, a magnet), and plays it as a player would.</summary>
     public abstract class LevelTest : EngineTest
     {
         protected Player player;
@@ -17,7 +18,7 @@ namespace Game.Tests
             UnityEngine.Random.InitState(3);
             Host.AddScene("Splash", () => { });
             Host.AddScene("Menu", () => { });
-            Host.AddScene("Level1", build ?? (() => Scenes.Level(1)));
+            Host.AddScene("Level1", build ?? (() => Scenes.Level(Scenes.DebugStats(), null)));
             Host.OpenScene("Level1");
             Host.Step();
             player = PlayerSpawner.Instance.Player;
@@ -39,11 +40,11 @@ namespace Game.Tests
         }
 
         /// <summary>The level with the tank right at the start, leading its aim with an interceptor; the player off to its side.</summary>
-        protected void OpenUnderTankFire(PlayerStats stats, UpgradeStats upgrades = null)
+        protected void OpenUnderTankFire(PlayerStats stats)
         {
             Open(() =>
             {
-                Scenes.Level(stats, upgrades);
+                Scenes.Level(stats, null);
                 GameObject.Find("TankSpawner").transform.position = new Vector3(0f, 32f, 0f);
                 Find<Spawner>("TankSpawner").spawneePrefab.AddComponent<Interceptor>();
             });
@@ -95,26 +96,6 @@ namespace Game.Tests
             var audio = GameObject.Find("AudioManager").GetComponents<AudioSource>();
             Assert.Contains("Descending", audio[1].played);
             Assert.True(audio[2].isPlaying);
-        }
-
-        // G1: without PlayerStats the player is made from the hangar's upgrades saved in PlayerPrefs
-        [Fact]
-        public void G1_HangarUpgradesMakeThePlayer()
-        {
-            PlayerPrefs.SetInt("Cannon", 2);
-            PlayerPrefs.SetInt("Health", 1);
-            PlayerPrefs.SetInt("Magnet", 0);
-            var upgrades = Scenes.Upgrades();
-            Open(() => Scenes.Level(null, upgrades));
-            var cannon = player.GetComponentInChildren<MainCannon>();
-            Assert.Equal(upgrades.mainCannonDamages[2], cannon.damage);
-            Assert.Equal(upgrades.mainCannonIntervals[2], cannon.shootInterval);
-            Assert.Equal(upgrades.healthUpgrades[1], PlayerDamageable.Instance.maxHp);
-            Assert.Equal("PlayerBullet2", PoolManager.Instance.GetPool(Pool.Bullet_Default).prefab.name);
-            Assert.NotNull(player.GetComponent<Magnet>());
-            Begin();
-            Assert.Null(player.GetComponentInChildren<MissileLauncher>());
-            Assert.True(cannon.enabled);
         }
 
         // G2: the player follows the pointer inside the view, rolling; release half-pauses, a press resumes; keys
@@ -178,7 +159,7 @@ namespace Game.Tests
         {
             Open(() =>
             {
-                Scenes.Level(1);
+                Scenes.Level(Scenes.DebugStats(), null);
                 GameObject.Find("BossSpawner").transform.position = new Vector3(0f, 40f, 0f);
             });
             Begin();
@@ -249,31 +230,65 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("DirectToLevelSelect"));
         }
 
-        float UnderTankFire(PlayerStats stats, UpgradeStats upgrades)
+        float UnderTankFire(PlayerStats stats)
         {
-            OpenUnderTankFire(stats, upgrades);
+            OpenUnderTankFire(stats);
             Assert.True(RunUntil(() => Find<Animator>("BloodOverlay").triggers.Count == 2, 6f));
             return PlayerDamageable.Instance.GetHpRatio();
         }
 
-        // G12: the God toggle and PlayerStats' invincibility keep the player unharmed under fire; kinda-invincible heals back
+        // G12 with M6: God turned on in the settings after the final level; the level started from level select takes no harm from rams
         [Fact]
-        public void G12_GodModeAndInvincibleStatsUnderFire()
+        public void G12_GodToggleKeepsThePlayerOfTheNextLevelUnharmedByRams()
         {
-            PlayerPrefs.SetInt("GodBt_toggleState", 1);
-            Assert.Equal(1f, UnderTankFire(null, Scenes.Upgrades()));
+            PlayerPrefs.SetInt("currentLevel", 7);
+            Scenes.Register();
+            Host.OpenScene("Menu");
+            Host.Step();
+            Click(GameObject.Find("SettingsBt"));
+            Click(GameObject.Find("GodBt"));
+            Host.PressKey(KeyCode.Escape);
+            Host.Step();
+            Host.ReleaseKey(KeyCode.Escape);
+            Host.Step();
+            Click(GameObject.Find("StartBt"));
+            Host.Step(30);
+            Click(GameObject.Find("StartLevelBt"));
+            Run(7.5f);
+            Find<Menu>("Menu").GoToLevel();
+            Host.Step(2);
+            Assert.Equal("Level7", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            player = PlayerSpawner.Instance.Player;
 
-            Host.Reset();
+            int rams = 0;
+            Action<int, Pool> rammed = (amount, id) => { if (id == Pool.Enemy_Plane_Mig_21) rams++; };
+            PlayerDamageable.OnDamageReport += rammed;
+            Begin();
+            RunUntil(() => rams == 2, 15f, () =>
+            {
+                GameObject plane = Active("CollidingEnemy").FirstOrDefault();
+                Vector3 p = plane ? plane.transform.position - Camera.main.transform.position : new Vector3(0f, -14f, 0f);
+                Aim(p.x, p.y);
+            });
+            PlayerDamageable.OnDamageReport -= rammed;
+            Assert.Equal(2, rams);
+            Assert.Equal(1f, PlayerDamageable.Instance.GetHpRatio());
+        }
+
+        // G12: PlayerStats' invincibility keeps the player unharmed under fire; kinda-invincible heals back
+        [Fact]
+        public void G12_InvincibleStatsUnderFire()
+        {
             PlayerStats stats = Scenes.DebugStats();
             stats.isInvincible = true;
             stats.missileLauncherStats = null;
-            Assert.Equal(1f, UnderTankFire(stats, null));
+            Assert.Equal(1f, UnderTankFire(stats));
             Assert.Null(player.GetComponentInChildren<MissileLauncher>());
 
             Host.Reset();
             stats.isInvincible = false;
             stats.isKindaInvincible = true;
-            Assert.Equal(0.95f, UnderTankFire(stats, null), 3);
+            Assert.Equal(0.95f, UnderTankFire(stats), 3);
             Assert.NotNull(player.GetComponent<DoubleJeopardy>());
         }
 

@@ -7,10 +7,11 @@ namespace Game.Tests
 {
     public class ObjectivesTests : EngineTest
     {
-        static void Open(int escortHp, Enums.EnemyTargetType tankTarget, params Vector3[] bombTargets)
+        /// <summary>Level2, the escort level: the tank aims at the escort; ground targets at x 0 and x 6.</summary>
+        static void Open()
         {
-            Host.AddScene("EscortLevel", () => Scenes.EscortLevel(escortHp, tankTarget, bombTargets));
-            Host.OpenScene("EscortLevel");
+            Scenes.Register();
+            Host.OpenScene("Level2");
             Host.Step();
         }
 
@@ -37,7 +38,7 @@ namespace Game.Tests
         [Fact]
         public void EscortShotDownFailsTheLevelStopsAndThePlayerLeavesSideways()
         {
-            Open(20, Enums.EnemyTargetType.Escort);
+            Open();
             Fly(0.1f, 600);
 
             GameObject escort = GameObject.FindWithTag("Escort");
@@ -56,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void EscortTakesOnlyMissilesAimedAtItAndDyingWhilePausedStillFails()
         {
-            Open(20, Enums.EnemyTargetType.Player);
+            Open();
             Fly(0.5f, 10);
             GameObject escort = GameObject.FindWithTag("Escort");
             var damageable = escort.GetComponent<EscortDamageable>();
@@ -79,8 +80,14 @@ namespace Game.Tests
         [Fact]
         public void BombingEveryGroundTargetCompletesTheBombObjective()
         {
-            Open(200, Enums.EnemyTargetType.Player, new Vector3(0f, 20f, 0f), new Vector3(0f, 25f, 0f));
-            Fly(0.5f, 480);
+            Open();
+            Fly(0.5f, 1);
+            for (int i = 0; i < 480; i++)
+            {
+                GameObject target = GameObject.Find("GroundTarget");
+                Host.MoveMouse(Camera.main.WorldToScreenPoint(new Vector3(target ? target.transform.position.x : 0f, Camera.main.transform.position.y - 14.5f, 0f)));
+                Host.Step();
+            }
 
             Assert.Contains("LevelCompelete", Find<Animator>("LevelEndMenu").triggers);
             Assert.Equal(2, ObjectiveManager.Instance.TotalBombTargetCount());
@@ -97,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void MissedGroundTargetLeavesTheBombObjectiveOpenUnlessSavedBefore()
         {
-            Open(200, Enums.EnemyTargetType.Player, new Vector3(0f, 20f, 0f), new Vector3(6f, 25f, 0f));
+            Open();
             Fly(0.5f, 480);
 
             Assert.Equal(1, ObjectiveManager.Instance.BombedTargetCount());
