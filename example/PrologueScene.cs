@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The prologue scene, a level built from the level's builders: across the player's way a disabler knocks out
 /// the weapons (the subtitles follow the dialogue), higher up the pilot ejects, and the cutscene loader opens
-/// the ending cutscene, whose animation events end the prologue.
+/// the ending cutscene, which plays when it comes on and whose animation events end the prologue.
 /// </summary>
 public static partial class Scenes
 {
@@ -30,6 +30,7 @@ public static partial class Scenes
         var subtitle = Ui("Subtitle", ui.transform, 360f, 200f, 600f, 100f, typeof(Text), typeof(Animator), typeof(SubtitleCutScene));
         subtitle.GetComponent<Animator>().enabled = false;
         subtitle.GetComponent<SubtitleCutScene>().subtitles = Array.ConvertAll(new[] { "دوران، سلاح‌هایت از کار افتاد", "به پایگاه برگرد" }, Fa.faConvert);
+        subtitle.GetComponent<Animator>().defaultClip = Events("Subtitles", 2f, "ShowNext", "ShowNext");
 
         var eject = Make("Eject", null, typeof(BoxCollider2D), typeof(Eject));
         eject.transform.position = new Vector3(0f, 80f, 0f);
@@ -42,7 +43,7 @@ public static partial class Scenes
         var cutScene = Make("CutScene", loader.transform);
         cutScene.SetActive(false);
         var end = Make("PrologueEnd", cutScene.transform, typeof(AudioSource), typeof(PrologueEndCutScene));
-        Clips(end, "PrologueEnd");
+        end.AddComponent<Animation>().AddClip(Events("PrologueEnd", 0.5f, "Explosion", "ExpAudio", "slowMotion", "music", "ThunderSound", "resetTimeScale", "LoadScene"), "PrologueEnd");
         var script = end.GetComponent<PrologueEndCutScene>();
         script.cutsceneCamera = Make("CutsceneCamera", end.transform, typeof(Camera));
         script.cutsceneCamera.SetActive(false);

@@ -47,12 +47,25 @@ public static partial class Scenes
 
     public static AnimationClip Clip(string name, float length = 1f) { return new AnimationClip { name = name, length = length }; }
 
-    /// <summary>Adds the named (blank) clips to the object's Animation; the first is its default clip.</summary>
+    /// <summary>Adds the named (blank) clips to the object's Animation; the first is its default clip. The scripts play
+    /// them: it plays nothing by itself.</summary>
     public static Animation Clips(GameObject go, params string[] names)
     {
         Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+        animation.playAutomatically = false;
         foreach (string name in names) animation.AddClip(Clip(name), name);
         return animation;
+    }
+
+    /// <summary>A clip whose animation events send the named messages one after another, a spacing apart.</summary>
+    public static AnimationClip Events(string name, float spacing, params string[] functions)
+    {
+        AnimationClip clip = Clip(name, spacing * (functions.Length + 1));
+        for (int i = 0; i < functions.Length; i++)
+        {
+            clip.AddEvent(new AnimationEvent { functionName = functions[i], time = spacing * (i + 1) });
+        }
+        return clip;
     }
 
     public static Sprite Sprite(string name) { return new Sprite { name = name }; }

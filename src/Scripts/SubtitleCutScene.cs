@@ -30,6 +30,11 @@ public class SubtitleCutScene : MonoBehaviour
         StartCoroutine(delayBeforeDialogue());
     }
 
+    void OnDestroy()
+    {
+        PlayerWeaponDisabler.OnPlayerDisabled -= StartDialogue;
+    }
+
     public void ShowNext()
     {
         txtSubtitle.text = subtitles[counter++];

@@ -143,7 +143,7 @@ namespace UnityEngine
         // ---- frames ----
 
         /// <summary>Runs frames: Start for new scripts, fixed steps (FixedUpdate, physics, triggers), mouse
-        /// messages, Update, coroutines, LateUpdate, then pending destroys and scene loads.</summary>
+        /// messages, Update, coroutines, animations, LateUpdate, then pending destroys and scene loads.</summary>
         public static void Step(int frames = 1)
         {
             for (int i = 0; i < frames; i++)
@@ -170,6 +170,7 @@ namespace UnityEngine
             SendMouseMessages();
             CallAll("Update");
             RunCoroutines();
+            Animate();
             CallAll("LateUpdate");
 
             ProcessDestroys();
@@ -204,6 +205,15 @@ namespace UnityEngine
                 {
                     Send(mb, message);
                 }
+            }
+        }
+
+        static void Animate()
+        {
+            foreach (Component c in Components())
+            {
+                var b = c as Behaviour;
+                if (b != null && !b.isDestroyed && b.isActiveAndEnabled) b.Animate(Time.deltaTime);
             }
         }
 
@@ -317,9 +327,15 @@ namespace UnityEngine
             if (b is MonoBehaviour) Send(b, "Awake");
             if (!b.isDestroyed && b.enabled && !b.enableSent && b.owner.activeInHierarchy)
             {
-                b.enableSent = true;
-                if (b is MonoBehaviour) Send(b, "OnEnable");
+                SendEnable(b);
             }
+        }
+
+        static void SendEnable(Behaviour b)
+        {
+            b.enableSent = true;
+            if (b is MonoBehaviour) Send(b, "OnEnable");
+            else b.EngineEnabled();
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -327,8 +343,7 @@ namespace UnityEngine
             if (loading || !b.awoken || b.owner == null || !b.owner.activeInHierarchy) return;
             if (b.enabled && !b.enableSent)
             {
-                b.enableSent = true;
-                if (b is MonoBehaviour) Send(b, "OnEnable");
+                SendEnable(b);
             }
             else if (!b.enabled && b.enableSent)
             {
@@ -370,8 +385,7 @@ namespace UnityEngine
                         }
                         else if (b.enabled && !b.enableSent)
                         {
-                            b.enableSent = true;
-                            if (b is MonoBehaviour) Send(b, "OnEnable");
+                            SendEnable(b);
                         }
                     }
                     else
@@ -471,6 +485,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
+            if (owner.isDestroyed) throw new MissingReferenceException("The object of type '" + owner.GetType().Name + "' has been destroyed but you are still trying to access it.");
             if (!owner.owner.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");

@@ -267,6 +267,10 @@ namespace UnityEngine
         }
 
         public bool isActiveAndEnabled { get { return isEnabled && owner != null && owner.activeInHierarchy; } }
+
+        // the engine's own behaviours (Animation, Animator) hook in here: when they become enabled, and each frame
+        internal virtual void EngineEnabled() { }
+        internal virtual void Animate(float deltaTime) { }
     }
 
     public class MonoBehaviour : Behaviour
@@ -291,6 +295,11 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public sealed class Coroutine : YieldInstruction

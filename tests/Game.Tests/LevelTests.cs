@@ -191,7 +191,7 @@ namespace Game.Tests
             Assert.True(player.transform.position.y > Camera.main.transform.position.y);
         }
 
-        // G8: a whole run: the level complete screen, the objectives saved for the level, the next level unlocked; the buttons
+        // G8: a whole run: the level complete screen comes down onto the screen, the objectives saved for the level, the next level unlocked; the buttons
         [Fact]
         public void G8_LevelCompleteSavesObjectivesAndUnlocksTheNextLevel()
         {
@@ -201,6 +201,8 @@ namespace Game.Tests
             int frame = 0;
             Assert.True(RunUntil(() => EndMenu().triggers.Count > 0, 40f, () => Host.MoveMouse(Program.Pointer(++frame * Host.FrameTime))));
             Assert.Equal(new[] { "LevelCompelete" }, EndMenu().triggers);
+            Run(1f);
+            Assert.All(EndMenu().GetComponentsInChildren<Button>(), b => Assert.InRange(b.transform.position.y, 0f, Screen.height));
             InGameUI ui = InGameUI.Instance;
             Assert.Equal(PlayerPrefs.GetInt("Stars").ToString(), ui.txtStars.text);
             Assert.Equal(Color.green, ui.txtGameOver.color);
