@@ -30,5 +30,23 @@ namespace Game.Tests
             Host.ReleaseMouse();
             Host.Step();
         }
+
+        protected static void Escape()
+        {
+            Host.PressKey(KeyCode.Escape);
+            Host.Step();
+            Host.ReleaseKey(KeyCode.Escape);
+            Host.Step();
+        }
+
+        /// <summary>In the menu's level select: taps the start button, waits out the loading, then goes to the level
+        /// as the pilot's name button does.</summary>
+        protected static void StartLevel(float loading)
+        {
+            Click(GameObject.Find("StartLevelBt"));
+            Host.Step((int)(loading / Host.FrameTime));
+            GameObject.Find("Menu").GetComponent<Menu>().GoToLevel();
+            Host.Step(2);
+        }
     }
 }

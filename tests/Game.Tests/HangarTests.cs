@@ -76,14 +76,9 @@ namespace Game.Tests
             for (int i = 0; i < 5; i++) Tap("Cannon/LevelUp Button");
             Tap("Health/LevelUp Button");
             Assert.Equal(0, PlayerPrefs.GetInt("Stars"));
-            Host.PressKey(KeyCode.Escape);
-            Host.Step();
-            Host.ReleaseKey(KeyCode.Escape);
+            Escape();
             Host.Step(30);
-            Click(GameObject.Find("StartLevelBt"));
-            Host.Step(160);
-            GameObject.Find("Menu").GetComponent<Menu>().GoToLevel();
-            Host.Step(2);
+            StartLevel(3.2f);
 
             Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             UpgradeStats table = Scenes.Upgrades();

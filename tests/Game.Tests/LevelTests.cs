@@ -249,16 +249,10 @@ namespace Game.Tests
             Host.Step();
             Click(GameObject.Find("SettingsBt"));
             Click(GameObject.Find("GodBt"));
-            Host.PressKey(KeyCode.Escape);
-            Host.Step();
-            Host.ReleaseKey(KeyCode.Escape);
-            Host.Step();
+            Escape();
             Click(GameObject.Find("StartBt"));
             Host.Step(30);
-            Click(GameObject.Find("StartLevelBt"));
-            Run(7.5f);
-            Find<Menu>("Menu").GoToLevel();
-            Host.Step(2);
+            StartLevel(7.2f);
             Assert.Equal("Level7", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             player = PlayerSpawner.Instance.Player;
 

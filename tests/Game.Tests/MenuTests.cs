@@ -16,14 +16,6 @@ namespace Game.Tests
 
         static void Tap(string name) { Click(GameObject.Find(name)); }
 
-        static void Escape()
-        {
-            Host.PressKey(KeyCode.Escape);
-            Host.Step();
-            Host.ReleaseKey(KeyCode.Escape);
-            Host.Step();
-        }
-
         static string Scene { get { return SceneManager.GetActiveScene().name; } }
         static Vector3 CameraAt { get { return Camera.main.transform.position; } }
         static System.Collections.Generic.List<string> Voice
