@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -14,9 +15,9 @@ public static partial class Scenes
 
     /// <summary>The main menu. The world panels lie along x as Menu moves the camera to them: the main
     /// buttons at 0, the level marks at -10, the hangar at 20, settings at 40, credits at 60, help at 80
-    /// and the extra panel (registration) at 100; the level-select buttons and texts ride on the camera.
-    /// UI buttons (back, pilot names, the form's) have no click events here: the host calls the method
-    /// their onClick names (Menu.Back, SetPilotName.SavePilotName with Menu.GoToLevel, Registering's).</summary>
+    /// and the extra panel (registration, a world-space canvas) at 100; the level-select buttons and texts
+    /// ride on the camera. The screen canvas's Back comes in with the panels (LevelSelectIn), the hangar's
+    /// back-to-the-level button with the hangar (HangerIn), the pilot names with the loaded level.</summary>
     public static void Menu()
     {
         Camera camera = MenuCamera();
@@ -25,6 +26,7 @@ public static partial class Scenes
         Clips(Make("Loading3D", cam), "Loading");
         MenuAudio("Click", "StartButton", "TargetMiss", "Upgrade");
         Make("Cheat", null, typeof(Cheat));
+        Make("EventSystem", null, typeof(EventSystem));
 
         var levels = Make("Levels", null);
         levels.SetActive(false);
@@ -73,17 +75,24 @@ public static partial class Scenes
 
         var canvas = Make("Canvas", null, typeof(RectTransform), typeof(Canvas));
         menu.canvasAnim = Clips(canvas, "LevelSelectIn", "HangerIn");
+        OnClick(Ui("BackBt", canvas.transform, 80f, -100f, 120f, 80f, typeof(Image), typeof(Button)), menu.Back);
+        OnClick(Ui("BackToLevelBt", canvas.transform, 360f, -100f, 300f, 80f, typeof(Image), typeof(Button)), menu.BackToLevel);
+        menu.canvasAnim["LevelSelectIn"].clip.SetCurve("BackBt", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0f, -100f, 1f, 1200f));
+        menu.canvasAnim["HangerIn"].clip.SetCurve("BackToLevelBt", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0f, -100f, 1f, 100f));
         menu.basicLoading = Make("BasicLoading", canvas.transform, typeof(RectTransform), typeof(Animator)).GetComponent<Animator>();
-        menu.loading = Make("Loading", canvas.transform, typeof(RectTransform), typeof(Animator)).GetComponent<Animator>();
+        menu.loading = Ui("Loading", canvas.transform, 360f, 1920f, 10f, 10f, typeof(Animator)).GetComponent<Animator>();
+        ComesDownOn(menu.loading, "Loaded");
         string[] pilots = { "سرگرد بهرام نیک‌نام", "سرگرد کیوان آریانفر", "سروان داریوش مهرانی", "سرگرد سیاوش بهاری",
             "سروان آرش فرهمند", "سرگرد کامران شایسته", "سرهنگ 2 پرویز نوروزی" };
         for (int i = 0; i < 7; i++)
         {
             var list = Make("Pilots" + (i + 1), menu.loading.transform, typeof(RectTransform));
             list.SetActive(false);
-            Make("Pilot", list.transform, typeof(RectTransform), typeof(Text), typeof(Button), typeof(SetPilotName)).GetComponent<Text>().text = pilots[i];
+            var pilot = Ui("Pilot", list.transform, 0f, 0f, 400f, 80f, typeof(Text), typeof(Button), typeof(SetPilotName));
+            pilot.GetComponent<Text>().text = pilots[i];
+            OnClick(pilot, pilot.GetComponent<SetPilotName>().SavePilotName, menu.GoToLevel);
         }
-        Make("LoadingBar", menu.loading.transform, typeof(RectTransform), typeof(Image));
+        Ui("LoadingBar", menu.loading.transform, 0f, -400f, 500f, 40f, typeof(Image));
 
         // hangar: Cannon and Health are owned from level 0 (as Player reads them), Magnet and Missile start
         // locked at -1; a bar has one cell per level it can still buy
@@ -123,14 +132,27 @@ public static partial class Scenes
         MenuButton<HelpButtons>("EmailBt", null, 80, 0.5f);
         MenuButton<HelpButtons>("ShekarchiBt", null, 80, -1);
 
-        // extra: the registration form
-        var form = Make("Register", canvas.transform, typeof(RectTransform)).AddComponent<Registering>();
-        form.txtUsername = MenuText("Username", form.transform);
-        form.txtEmail = MenuText("Email", form.transform);
-        form.txtPassword = MenuText("Password", form.transform);
-        form.txtError = MenuText("Error", form.transform);
-        form.btnRegister = Make("RegisterButton", form.transform, typeof(RectTransform), typeof(Button)).GetComponent<Button>();
-        form.btnLogin = Make("LoginButton", form.transform, typeof(RectTransform), typeof(Button)).GetComponent<Button>();
+        // extra: the registration form, in the world at 100 (a hundredth of a unit to the canvas pixel); a press on
+        // Register or Login checks the fields, and the click goes through when the check left the button interactable
+        var extra = MenuPart("ExtraCanvas", null, 100, 0, typeof(RectTransform), typeof(Canvas));
+        extra.GetComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+        extra.transform.localScale = Vector3.one * 0.01f;
+        var form = Make("Register", extra.transform, typeof(RectTransform)).AddComponent<Registering>();
+        form.txtUsername = MenuText("Username", form.transform, 150f);
+        form.txtEmail = MenuText("Email", form.transform, 50f);
+        form.txtPassword = MenuText("Password", form.transform, -50f);
+        form.txtError = MenuText("Error", form.transform, -150f);
+        form.btnRegister = FormButton("RegisterButton", form.transform, -100f, form.EvaluateRegister, form.Register);
+        form.btnLogin = FormButton("LoginButton", form.transform, 100f, form.Evaluate, form.Login);
+    }
+
+    static Button FormButton(string name, Transform form, float x, UnityAction check, UnityAction click)
+    {
+        var button = OnClick(Ui(name, form, x, -250f, 180f, 60f, typeof(Image), typeof(Button), typeof(EventTrigger)), click);
+        var press = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+        press.callback.AddListener(data => check());
+        button.GetComponent<EventTrigger>().triggers.Add(press);
+        return button.GetComponent<Button>();
     }
 
     /// <summary>The gallery: a strip of numbered buttons (the Gallery's children) and the models they show.</summary>
@@ -146,7 +168,8 @@ public static partial class Scenes
         gallery.modelDescriptions = new[] { "شکاری بمب افکن دو موتوره", "جنگنده سبک و چابک", "رهگیر بال متغیر" };
         for (int i = 0; i < gallery.modelNames.Length; i++)
         {
-            Make("Button", gallery.transform, typeof(RectTransform), typeof(Image), typeof(Button));
+            // a strip of buttons a button's width and space apart, slid by the gallery to the selected one
+            OnClick(Ui("Button", gallery.transform, 155f * i, 150f, 125f, 125f, typeof(Image), typeof(Button)), gallery.Set);
             var model = MenuPart("Model" + i, gallery.Models, 12 * i, 0);
             Make("Body", model.transform, typeof(MeshRenderer));
         }
@@ -154,8 +177,12 @@ public static partial class Scenes
         gallery.txtModelName = MenuText("ModelName", canvas.transform);
         gallery.txtModelDescription = MenuText("ModelDescription", canvas.transform);
         gallery.hSlider = Make("HSlider", canvas.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
+        gallery.hSlider.onValueChanged.AddListener(value => gallery.rotateHorizontal());
         gallery.vSlider = Make("VSlider", canvas.transform, typeof(RectTransform), typeof(Slider)).GetComponent<Slider>();
-        Make("Back", canvas.transform, typeof(RectTransform), typeof(Image), typeof(Button));
+        gallery.vSlider.onValueChanged.AddListener(value => gallery.rotateVertical());
+        OnClick(Ui("Next", canvas.transform, 660f, 640f, 100f, 100f, typeof(Image), typeof(Button)), gallery.NextPicture);
+        OnClick(Ui("Previous", canvas.transform, 60f, 640f, 100f, 100f, typeof(Image), typeof(Button)), gallery.PreviousPicture);
+        OnClick(Ui("Back", canvas.transform, 60f, 1220f, 100f, 80f, typeof(Image), typeof(Button)), gallery.BackButton);
     }
 
     static Camera MenuCamera()
@@ -198,8 +225,8 @@ public static partial class Scenes
         return button;
     }
 
-    static Text MenuText(string name, Transform parent)
+    static Text MenuText(string name, Transform parent, float y = 0f)
     {
-        return Make(name, parent, typeof(RectTransform), typeof(Text)).GetComponent<Text>();
+        return Ui(name, parent, 0f, y, 300f, 60f, typeof(Text)).GetComponent<Text>();
     }
 }

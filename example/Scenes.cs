@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// The build's scenes, made in code as Unity would load them from scene files: each builder creates the
@@ -43,6 +45,21 @@ public static partial class Scenes
             prefabHolder.SetActive(false);
         }
         return Make(name, prefabHolder.transform, types);
+    }
+
+    /// <summary>Adds the calls to the button's onClick, in order, as its scene file lists them.</summary>
+    public static GameObject OnClick(GameObject button, params UnityAction[] calls)
+    {
+        foreach (UnityAction call in calls) button.GetComponent<Button>().onClick.AddListener(call);
+        return button;
+    }
+
+    /// <summary>The Animator's clip for the trigger: it brings the object from above the screen (y 1920) to its middle.</summary>
+    public static void ComesDownOn(Animator animator, string trigger)
+    {
+        AnimationClip comeDown = Clip(trigger);
+        comeDown.SetCurve("", typeof(Transform), "localPosition.y", AnimationCurve.Linear(0f, 1920f, 1f, 640f));
+        animator.SetTriggerClip(trigger, comeDown);
     }
 
     public static AnimationClip Clip(string name, float length = 1f) { return new AnimationClip { name = name, length = length }; }

@@ -1,10 +1,42 @@
-// Stand-in for the Unity engine (not Unity's code): UI graphics, the event system's pointer look-up and scene management.
+// Stand-in for the Unity engine (not Unity's code): UI graphics, events, the event system's pointer look-up and taps,
+// and scene management.
 using System.Collections.Generic;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public class Canvas : Behaviour { }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
+
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) { calls.Add(call); }
+
+        public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
+    }
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
+    }
 }
 
 namespace UnityEngine.EventSystems
@@ -28,9 +60,34 @@ namespace UnityEngine.EventSystems
         public float distance;
     }
 
+    public enum EventTriggerType { PointerDown }
+
+    public class EventTrigger : MonoBehaviour
+    {
+        public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+        public class Entry
+        {
+            public EventTriggerType eventID;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            foreach (Entry entry in triggers)
+            {
+                if (entry.eventID == EventTriggerType.PointerDown) entry.callback.Invoke(eventData);
+            }
+        }
+    }
+
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
+
+        GameObject pressed;
 
         public GameObject currentSelectedGameObject { get; private set; }
 
@@ -49,7 +106,40 @@ namespace UnityEngine.EventSystems
         /// <summary>The enabled graphics, on active objects, whose screen rectangle holds the pointer.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
-            UnityEngine.UI.GraphicRaycaster.Collect(null, eventData.position, raycastResults);
+            GraphicRaycaster.Collect(null, eventData.position, raycastResults);
+        }
+
+        // the input module: a press on a graphic goes to the first object up from it that takes pointer events and
+        // selects it; a release over the same object clicks its Button
+        void Update()
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                pressed = PointerHandler();
+                if (pressed == null) return;
+                var eventData = new PointerEventData(this) { position = Input.mousePosition };
+                foreach (EventTrigger trigger in pressed.GetComponents<EventTrigger>()) trigger.OnPointerDown(eventData);
+                Selectable selectable = pressed.GetComponent<Selectable>();
+                if (selectable != null && selectable.interactable) SetSelectedGameObject(pressed);
+            }
+            else if (Input.GetMouseButtonUp(0) && pressed != null)
+            {
+                Button button = pressed.GetComponent<Button>();
+                bool over = PointerHandler() == pressed;
+                pressed = null;
+                if (over && button != null && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+            }
+        }
+
+        GameObject PointerHandler()
+        {
+            var hits = new List<RaycastResult>();
+            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, hits);
+            for (Transform t = hits.Count > 0 ? hits[hits.Count - 1].gameObject.transform : null; t != null; t = t.parent)
+            {
+                if (t.GetComponent<Selectable>() != null || t.GetComponent<EventTrigger>() != null) return t.gameObject;
+            }
+            return null;
         }
     }
 }
@@ -71,15 +161,22 @@ namespace UnityEngine.UI
             crossFadeDuration = duration;
         }
 
-        // a screen-space graphic: its rectangle in pixels around its position
+        // its rectangle around its position: in pixels on a screen-space canvas, as the main camera sees it in the world
         internal bool Holds(Vector2 point)
         {
             var rt = transform as RectTransform;
             if (rt == null) return false;
             Vector3 scale = rt.lossyScale;
-            Vector3 p = rt.position;
-            float halfW = rt.sizeDelta.x * scale.x / 2f, halfH = rt.sizeDelta.y * scale.y / 2f;
-            return point.x >= p.x - halfW && point.x <= p.x + halfW && point.y >= p.y - halfH && point.y <= p.y + halfH;
+            var half = new Vector3(rt.sizeDelta.x * scale.x / 2f, rt.sizeDelta.y * scale.y / 2f, 0f);
+            Vector3 min = rt.position - half, max = rt.position + half;
+            Canvas canvas = GetComponentInParent<Canvas>();
+            if (canvas != null && canvas.renderMode == RenderMode.WorldSpace)
+            {
+                min = Camera.main.WorldToScreenPoint(min);
+                max = Camera.main.WorldToScreenPoint(max);
+                if (min.z < Camera.main.nearClipPlane) return false;
+            }
+            return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
         }
     }
 
@@ -99,18 +196,33 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
 
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    /// <summary>The host sets its value as a drag would: a change is sent to onValueChanged.</summary>
     public class Slider : Selectable
     {
+        public class SliderEvent : UnityEvent<float> { }
+
         float current;
         public float minValue;
         public float maxValue = 1f;
+        public SliderEvent onValueChanged = new SliderEvent();
 
         public float value
         {
             get { return current; }
-            set { current = Mathf.Clamp(value, minValue, maxValue); }
+            set
+            {
+                float next = Mathf.Clamp(value, minValue, maxValue);
+                if (next == current) return;
+                current = next;
+                onValueChanged.Invoke(current);
+            }
         }
     }
 

@@ -36,12 +36,7 @@ namespace Game.Tests
             Assert.Equal(Camera.main.WorldToScreenPoint(player.transform.position), abilities.transform.position);
             Transform button = abilities.transform.GetChild(0);
 
-            Host.MoveMouse(button.position);
-            Host.PressMouse();
-            Host.Step();
-            Host.ReleaseMouse();
-            Host.Step();
-            abilities.GetComponent<AbilityUI>().UseAbility(0);
+            Click(button.gameObject);
             Assert.Equal("2", button.GetChild(0).GetComponent<Text>().text);
             Assert.True(GameObject.Find("ShieldEffect(Clone)"));
             Host.Step(30);

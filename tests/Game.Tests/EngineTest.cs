@@ -21,10 +21,13 @@ namespace Game.Tests
 
         protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
 
-        /// <summary>Presses and releases the pointer over the object, as a player's tap.</summary>
+        /// <summary>Presses and releases the pointer over the object, as a player's tap: at its place on a screen canvas,
+        /// else where the main camera sees it.</summary>
         protected static void Click(GameObject target)
         {
-            Host.MoveMouse(Camera.main.WorldToScreenPoint(target.transform.position));
+            Canvas canvas = target.GetComponentInParent<Canvas>();
+            bool onScreen = canvas != null && canvas.renderMode == RenderMode.ScreenSpaceOverlay;
+            Host.MoveMouse(onScreen ? target.transform.position : Camera.main.WorldToScreenPoint(target.transform.position));
             Host.PressMouse();
             Host.Step();
             Host.ReleaseMouse();
@@ -39,14 +42,14 @@ namespace Game.Tests
             Host.Step();
         }
 
-        /// <summary>In the menu's level select: taps the start button, waits out the loading, then goes to the level
-        /// as the pilot's name button does.</summary>
+        /// <summary>In the menu's level select: taps the start button, waits out the loading and the pilot's name
+        /// coming down, then taps the name.</summary>
         protected static void StartLevel(float loading)
         {
             Click(GameObject.Find("StartLevelBt"));
-            Host.Step((int)(loading / Host.FrameTime));
-            GameObject.Find("Menu").GetComponent<Menu>().GoToLevel();
-            Host.Step(2);
+            Host.Step((int)((loading + 1f) / Host.FrameTime));
+            Click(GameObject.Find("Pilot"));
+            Host.Step();
         }
     }
 }

@@ -15,23 +15,23 @@ namespace Game.Tests
             Scenes.Register();
             Host.OpenScene("Gallery");
             Host.Step(20);
-            var gallery = GameObject.Find("Buttons").GetComponent<Gallery>();
+            var gallery = Find<Gallery>("Buttons");
             Text name = gallery.txtModelName, description = gallery.txtModelDescription;
             var shots = GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played;
             Assert.Equal(Fa.faConvert(gallery.modelNames[0]), name.text);
-            gallery.PreviousPicture();
+            Click(GameObject.Find("Previous"));
             Assert.Empty(shots);
 
-            EventSystem.current.SetSelectedGameObject(gallery.transform.GetChild(2).gameObject);
-            gallery.Set();
+            Click(gallery.transform.GetChild(2).gameObject);
+            Assert.Same(gallery.transform.GetChild(2).gameObject, EventSystem.current.currentSelectedGameObject);
             Assert.Equal("", name.text);
             Host.Step(20);
             Assert.Equal(2, PlayerPrefs.GetInt("LastSeenModel"));
             Assert.Equal(-24, gallery.Models.position.x);
             Assert.Equal(Fa.faConvert(gallery.modelNames[2]), name.text);
             Assert.Equal(Fa.faConvert(gallery.modelDescriptions[2]), description.text);
-            gallery.NextPicture();
-            gallery.PreviousPicture();
+            Click(GameObject.Find("Next"));
+            Click(GameObject.Find("Previous"));
             Host.Step(20);
             Assert.Equal(new[] { "CameraShot", "CameraShot" }, shots);
             Assert.Equal(1, PlayerPrefs.GetInt("LastSeenModel"));
@@ -39,14 +39,11 @@ namespace Game.Tests
 
             Transform model = gallery.Models.GetChild(1);
             gallery.hSlider.value = 0.25f;
-            gallery.rotateHorizontal();
             gallery.vSlider.value = 0.5f;
-            gallery.rotateVertical();
             Assert.Equal(90, model.localEulerAngles.y, 3);
             Assert.Equal(Quaternion.Euler(180, 40, 0), model.GetChild(0).localRotation);
 
-            gallery.BackButton();
-            Host.Step();
+            Click(GameObject.Find("Back"));
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             Assert.Empty(Host.Errors);
         }

@@ -120,13 +120,16 @@ namespace Game.Tests
             Assert.True(GameObject.Find("PauseMenu").activeSelf);
             Assert.NotNull(GameObject.Find("Ability0"));
 
+            // a press on a pause button is not the game's; released away from it, the button does nothing
+            InGameUI ui = InGameUI.Instance;
             Host.MoveMouse(GameObject.Find("RetryButton").transform.position);
             Host.PressMouse();
             Run(0.2f);
             Assert.Equal(0.08f, Time.timeScale, 3);
+            Aim(0f, -10f);
             Host.ReleaseMouse();
             Host.Step();
-            Aim(0f, -10f);
+            Assert.Same(ui, InGameUI.Instance);
             Host.PressMouse();
             Run(0.5f);
             Assert.Equal(1f, Time.timeScale);
@@ -216,20 +219,11 @@ namespace Game.Tests
             Assert.Equal(-1, PlayerPrefs.GetInt("Rated"));
             Assert.Contains("LevelCompelete", GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played);
 
-            ui.Reset();
-            Host.Step();
-            Assert.NotSame(ui, InGameUI.Instance);
-            Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Host.ReleaseMouse();
             Host.Step();
-            Host.PressMouse();
-            Host.Step();
-            InGameUI.Instance.Hanger();
-            InGameUI.Instance.LevelSelect();
-            Host.Step();
-            Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal(1, PlayerPrefs.GetInt("DirectToHanger"));
-            Assert.Equal(1, PlayerPrefs.GetInt("DirectToLevelSelect"));
+            Click(GameObject.Find("RetryButton"));
+            Assert.NotSame(ui, InGameUI.Instance);
+            Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         float UnderTankFire(PlayerStats stats)
@@ -314,8 +308,7 @@ namespace Game.Tests
             Assert.False(PlayerPrefs.HasKey("2_KillObjective"));
             Assert.False(PlayerPrefs.HasKey("currentLevel"));
 
-            InGameUI.Instance.ReturnToMenu();
-            Host.Step();
+            Click(GameObject.Find("MenuButton"));
             Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 

@@ -81,7 +81,8 @@ namespace Game.Tests
             {
                 Tap(panel.Item1);
                 Assert.Equal(panel.Item2, CameraAt.x);
-                Escape();
+                Host.Step(50);
+                Tap("BackBt");
                 Assert.Equal(new Vector3(0, 0, -10), CameraAt);
             }
             Assert.Contains("Roll", Find<Animation>("CreditsRoll").played);
@@ -126,10 +127,9 @@ namespace Game.Tests
             Host.Step(360);
             Assert.Equal(new[] { "Loading", "Loaded" }, loading.triggers);
 
-            Find<SetPilotName>("Pilot").SavePilotName();
+            Host.Step(50);
+            Tap("Pilot");
             Assert.Equal("سرگرد کیوان آریانفر", PlayerPrefs.GetString("PilotName"));
-            Find<Menu>("Menu").GoToLevel();
-            Host.Step();
             Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal("Level2", Scene);
             Assert.Empty(Host.Errors);

@@ -38,6 +38,7 @@ namespace Game.Tests
         [Fact]
         public void EscortShotDownFailsTheLevelStopsAndThePlayerLeavesSideways()
         {
+            PlayerPrefs.SetInt("LastLevel", 2);
             Open();
             Fly(0.1f, 600);
 
@@ -51,6 +52,15 @@ namespace Game.Tests
             Assert.True(PlayerSpawner.Instance.Player.transform.position.x < -30f);
             Assert.False(ShmupCamera.Instance.isMoving);
             Assert.Equal(0, Saved("EscortObjective"));
+
+            // G8 with M4: from the end menu to the hangar, and from there back to the level
+            Host.ReleaseMouse();
+            Click(GameObject.Find("HangarButton"));
+            Host.Step();
+            Assert.Equal(new Vector3(20, 0, -10), Camera.main.transform.position);
+            Host.Step(50);
+            Click(GameObject.Find("BackToLevelBt"));
+            Assert.Equal("Level2", SceneManager.GetActiveScene().name);
             Assert.Empty(Host.Errors);
         }
 
@@ -73,6 +83,12 @@ namespace Game.Tests
             Shoot(escort, Enums.EnemyTargetType.Escort);
             Assert.True(damageable.IsDead);
             Assert.Contains("Gameover", Find<Animator>("LevelEndMenu").triggers);
+
+            // G8 with M3: from the end menu to level select
+            Host.Step(50);
+            Click(GameObject.Find("LevelSelectButton"));
+            Host.Step();
+            Assert.True(GameObject.Find("Levels"));
             Assert.Empty(Host.Errors);
         }
 

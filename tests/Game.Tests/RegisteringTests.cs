@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     public class RegisteringTests : EngineTest
     {
-        // M8
+        // M8: a press on Login or Register checks the fields; the tap opens the address only when they pass
         [Fact]
         public void FormChecksFieldsInPersianAndOpensTheEscapedAddress()
         {
@@ -13,36 +13,28 @@ namespace Game.Tests
             Host.OpenScene("Menu");
             Host.Step();
             Click(GameObject.Find("ExtraBt"));
-            var form = GameObject.Find("Register").GetComponent<Registering>();
+            var form = Find<Registering>("Register");
+            GameObject login = GameObject.Find("LoginButton"), register = GameObject.Find("RegisterButton");
             string token = PlayerPrefs.GetString("userToken");
             Assert.Matches("^[0-9]{20}$", token);
 
-            form.Evaluate();
+            Click(login);
             Assert.Equal(Fa.faConvert("ایمیل نمی تواند خالی باشد"), form.txtError.text);
             form.txtEmail.text = "pilot@mail";
-            form.Evaluate();
+            Click(login);
             Assert.Equal(Fa.faConvert("فرمت ایمیل اشتباه است"), form.txtError.text);
             form.txtEmail.text = "pilot@mail.example";
-            form.Evaluate();
+            Click(login);
             Assert.Equal(Fa.faConvert("کلمه عبور نمی تواند خالی باشد"), form.txtError.text);
-            Assert.False(form.btnLogin.interactable);
             form.txtPassword.text = "p&ss word";
-            form.Evaluate();
-            Assert.Equal("", form.txtError.text);
-            Assert.True(form.btnLogin.interactable);
-            Assert.False(form.btnRegister.interactable);
-
-            form.EvaluateRegister();
+            Click(register);
             Assert.Equal(Fa.faConvert("نام کاربری برای ثبت نام الزامی است"), form.txtError.text);
-            Assert.True(form.btnLogin.interactable);
-            form.txtUsername.text = "خلبان";
-            form.EvaluateRegister();
-            Assert.Equal("", form.txtError.text);
-            Assert.True(form.btnRegister.interactable);
-            Assert.False(form.btnLogin.interactable);
+            Assert.Empty(Application.OpenedURLs);
 
-            form.Login();
-            form.Register();
+            Click(login);
+            Assert.Equal("", form.txtError.text);
+            form.txtUsername.text = "خلبان";
+            Click(register);
             string fields = "email=pilot%40mail.example&password=p%26ss%20word&tokenuser=" + token + "&game_id=7";
             Assert.Equal("http://www.games.example/ugame_api/login/?" + fields, Application.OpenedURLs[0]);
             Assert.Contains("&username=" + System.Uri.EscapeDataString("خلبان") + "&", Application.OpenedURLs[1]);
