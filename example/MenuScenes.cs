@@ -24,7 +24,7 @@ public static partial class Scenes
         Transform cam = camera.transform;
         Clips(camera.gameObject, "CameraZoom", "CameraSD", "CameraHanger");
         Clips(Make("Loading3D", cam), "Loading");
-        MenuAudio("Click", "StartButton", "TargetMiss", "Upgrade");
+        MenuAudio("Click", "StartButton", "TargetMiss", "Upgrade").musicOnAwake = true;
         Make("Cheat", null, typeof(Cheat));
         Make("EventSystem", null, typeof(EventSystem));
 
@@ -62,7 +62,7 @@ public static partial class Scenes
         MenuButton<MenuButtons>("NextBt", cam, 2, -4);
         MenuButton<MenuButtons>("PreviousBt", cam, -2, -4);
         menu.startLevelButton = MenuButton<MenuButtons>("StartLevelBt", cam, 0, -4);
-        menu.HangerButton = MenuButton<MenuButtons>("HangerBt", cam, 0, 4);
+        menu.HangerButton = MenuButton<MenuButtons>("HangerBt", cam, 2, 4); // beside the level marks, which lie 3 apart
         menu.pulseerBehindButtons = Make("Pulser", cam, typeof(SpriteRenderer));
         foreach (GameObject hidden in new[] { menu.startLevelButton, menu.HangerButton, menu.pulseerBehindButtons }) hidden.SetActive(false);
         menu.txtMissionName = Make("MissionName", cam, typeof(TextMesh)).GetComponent<TextMesh>();
@@ -128,9 +128,12 @@ public static partial class Scenes
             toggle.AddComponent<Toggle>().secondSprite = Sprite(option + "Off");
             if (option == "GodBt") toggle.AddComponent<GodMode>();
         }
+        // Menu puts the camera at z 0 for credits and help: they stand 10 in front of it
         menu.creditsAnim = Clips(MenuPart("CreditsRoll", null, 60, 0), "Roll");
-        MenuButton<HelpButtons>("EmailBt", null, 80, 0.5f);
-        MenuButton<HelpButtons>("ShekarchiBt", null, 80, -1);
+        foreach (GameObject part in new[] { menu.creditsAnim.gameObject, MenuButton<HelpButtons>("EmailBt", null, 80, 0.5f), MenuButton<HelpButtons>("ShekarchiBt", null, 80, -1) })
+        {
+            part.transform.position += Vector3.forward * 10;
+        }
 
         // extra: the registration form, in the world at 100 (a hundredth of a unit to the canvas pixel); a press on
         // Register or Login checks the fields, and the click goes through when the check left the button interactable
@@ -194,11 +197,12 @@ public static partial class Scenes
         return camera.GetComponent<Camera>();
     }
 
-    static void MenuAudio(params string[] clips)
+    static AudioManager MenuAudio(params string[] clips)
     {
         var audio = Make("AudioManager", null).AddComponent<AudioManager>();
         audio.clips = Array.ConvertAll(clips, name => Sound(name));
         audio.levelMusic = Sound("MenuMusic");
+        return audio;
     }
 
     /// <summary>An object at (x, y) in its parent; under the camera it sits 10 in front of it.</summary>

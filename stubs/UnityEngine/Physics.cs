@@ -170,8 +170,9 @@ namespace UnityEngine
                 near = Math.Max(near, Math.Min(t1, t2));
                 far = Math.Min(far, Math.Max(t1, t2));
             }
-            if (near > far || far < 0f) return false;
-            distance = Math.Max(near, 0f);
+            // as Unity's, the ray does not hit a box it starts inside
+            if (near > far || near < 0f) return false;
+            distance = near;
             return true;
         }
     }

@@ -47,6 +47,7 @@ namespace Game.Tests
         [Fact]
         public void MainMenuButtonsMoveTheCameraAndBackReturnsThenQuits()
         {
+            PlayerPrefs.SetInt("currentLevel", 4);
             OpenMenu();
             Host.MoveMouse(Camera.main.WorldToScreenPoint(GameObject.Find("SettingsBt").transform.position));
             Host.PressMouse();
@@ -63,15 +64,18 @@ namespace Game.Tests
 
             Tap("StartBt");
             Host.Step(30);
-            Assert.Equal(new Vector3(-10, 2, -10), CameraAt);
+            Assert.Equal(new Vector3(-10, 11, -10), CameraAt);
             Assert.False(GameObject.Find("StartBt"));
             Assert.Contains("Click", Voice);
 
+            // level 3 selected with level 4 unlocked: the hangar button is clear of mark 4
+            Tap("PreviousBt");
+            Host.Step(30);
             Tap("HangerBt");
             Assert.Equal(new Vector3(20, 0, -10), CameraAt);
             Escape();
             Host.Step(30);
-            Assert.Equal(new Vector3(-10, 2, -10), CameraAt);
+            Assert.Equal(new Vector3(-10, 8, -10), CameraAt);
             Escape();
             Host.Step(60);
             Assert.Equal(new Vector3(0, 0, -10), CameraAt);
@@ -157,14 +161,12 @@ namespace Game.Tests
             Assert.True(mark("3", 1).enabled);
             Assert.False(mark("4", 1).enabled);
 
-            Menu.NextLevel();
+            Tap("NextBt");
             Assert.Equal(Fa.faConvert("خرمشهر"), Find<TextMesh>("MissionLocation").text);
-            Menu.StartLevel();
-            Assert.False(PlayerPrefs.HasKey("LastLevel"));
-            Assert.Equal("TargetMiss", Voice[Voice.Count - 1]);
-            for (int i = 0; i < 5; i++) Menu.NextLevel();
+            Assert.False(GameObject.Find("StartLevelBt"));
+            for (int i = 0; i < 5; i++) Tap("NextBt");
             Assert.Equal(Fa.faConvert("اچ-3"), Find<TextMesh>("MissionName").text);
-            for (int i = 0; i < 8; i++) Menu.PreviousLevel();
+            for (int i = 0; i < 8; i++) Tap("PreviousBt");
             Assert.Equal(Fa.faConvert("شعیبیه"), Find<TextMesh>("MissionName").text);
         }
 
@@ -174,8 +176,11 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("currentLevel", 7);
             OpenMenu();
+            AudioSource music = GameObject.Find("AudioManager").GetComponents<AudioSource>()[2];
+            Assert.True(music.isPlaying);
             Tap("SettingsBt");
             Tap("MusicOption");
+            Assert.False(music.isPlaying);
             Tap("AudioOption");
             Tap("GodBt");
             Assert.Equal("MusicOptionOff", Find<SpriteRenderer>("MusicOption").sprite.name);

@@ -5,6 +5,7 @@ public class AudioManager : MonoBehaviour
 {
     public AudioClip[] clips;
     public AudioClip levelMusic;
+    public bool musicOnAwake; // the menu's music plays as it opens; a level's waits for the first press (Player)
 
     private static AudioManager instance = null;
 
@@ -23,6 +24,7 @@ public class AudioManager : MonoBehaviour
         musicSource = gameObject.AddComponent<AudioSource>();
         musicSource.clip = levelMusic;
         musicSource.loop = true;
+        if (musicOnAwake) PlayLevelBackgroundMusic();
 
         engineSource = gameObject.AddComponent<AudioSource>();
         engineSource.loop = true;
