@@ -17,14 +17,6 @@ namespace Game.Tests
             return PlayerSpawner.Instance.Player;
         }
 
-        static void Key(KeyCode key)
-        {
-            Host.PressKey(key);
-            Host.Step();
-            Host.ReleaseKey(key);
-            Host.Step();
-        }
-
         // G11
         [Fact]
         public void AbilityButtonWhilePausedUsesItResumesAndShowsTheCount()

@@ -34,11 +34,14 @@ namespace Game.Tests
             Host.Step();
         }
 
-        protected static void Escape()
+        protected static void Tap(string name) { Click(GameObject.Find(name)); }
+
+        /// <summary>Presses the key for a frame, then releases it.</summary>
+        protected static void Key(KeyCode key)
         {
-            Host.PressKey(KeyCode.Escape);
+            Host.PressKey(key);
             Host.Step();
-            Host.ReleaseKey(KeyCode.Escape);
+            Host.ReleaseKey(key);
             Host.Step();
         }
 
@@ -46,9 +49,9 @@ namespace Game.Tests
         /// coming down, then taps the name.</summary>
         protected static void StartLevel(float loading)
         {
-            Click(GameObject.Find("StartLevelBt"));
+            Tap("StartLevelBt");
             Host.Step((int)((loading + 1f) / Host.FrameTime));
-            Click(GameObject.Find("Pilot"));
+            Tap("Pilot");
             Host.Step();
         }
     }

@@ -19,7 +19,7 @@ namespace Game.Tests
             Text name = gallery.txtModelName, description = gallery.txtModelDescription;
             var shots = GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played;
             Assert.Equal(Fa.faConvert(gallery.modelNames[0]), name.text);
-            Click(GameObject.Find("Previous"));
+            Tap("Previous");
             Assert.Empty(shots);
 
             Click(gallery.transform.GetChild(2).gameObject);
@@ -30,8 +30,8 @@ namespace Game.Tests
             Assert.Equal(-24, gallery.Models.position.x);
             Assert.Equal(Fa.faConvert(gallery.modelNames[2]), name.text);
             Assert.Equal(Fa.faConvert(gallery.modelDescriptions[2]), description.text);
-            Click(GameObject.Find("Next"));
-            Click(GameObject.Find("Previous"));
+            Tap("Next");
+            Tap("Previous");
             Host.Step(20);
             Assert.Equal(new[] { "CameraShot", "CameraShot" }, shots);
             Assert.Equal(1, PlayerPrefs.GetInt("LastSeenModel"));
@@ -43,7 +43,7 @@ namespace Game.Tests
             Assert.Equal(90, model.localEulerAngles.y, 3);
             Assert.Equal(Quaternion.Euler(180, 40, 0), model.GetChild(0).localRotation);
 
-            Click(GameObject.Find("Back"));
+            Tap("Back");
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             Assert.Empty(Host.Errors);
         }

@@ -20,7 +20,7 @@ namespace Game.Tests
         static Transform Find(string path) { return GameObject.Find(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)); }
         static Color32 Tint(string path) { return Find(path).GetComponent<SpriteRenderer>().color; }
         static string Cost(string path) { return Find(path).GetComponent<TextMesh>().text; }
-        static void Tap(string path) { Click(Find(path).gameObject); }
+        new static void Tap(string path) { Click(Find(path).gameObject); }
         static string LastVoice() { var v = GameObject.Find("AudioManager").GetComponents<AudioSource>()[1].played; return v[v.Count - 1]; }
 
         // M4: clicking an upgrade's LevelUp button spends the cost from the saved stars and saves the level
@@ -76,7 +76,7 @@ namespace Game.Tests
             for (int i = 0; i < 5; i++) Tap("Cannon/LevelUp Button");
             Tap("Health/LevelUp Button");
             Assert.Equal(0, PlayerPrefs.GetInt("Stars"));
-            Escape();
+            Key(KeyCode.Escape);
             Host.Step(30);
             StartLevel(3.2f);
 

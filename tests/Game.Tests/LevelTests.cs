@@ -135,20 +135,12 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
             Assert.Null(GameObject.Find("PauseMenu"));
 
-            Host.PressKey(KeyCode.KeypadPlus);
-            Host.Step();
+            Key(KeyCode.KeypadPlus);
             Assert.Equal(1.5f, Time.timeScale);
             Assert.Equal(0.03f, Time.fixedDeltaTime, 4);
-            for (int i = 0; i < 3; i++)
-            {
-                Host.ReleaseKey(KeyCode.KeypadPlus);
-                Host.PressKey(KeyCode.KeypadMinus);
-                Host.Step();
-                Host.ReleaseKey(KeyCode.KeypadMinus);
-            }
+            for (int i = 0; i < 3; i++) Key(KeyCode.KeypadMinus);
             Assert.Equal(0.5f, Time.timeScale);
-            Host.PressKey(KeyCode.Escape);
-            Host.Step();
+            Key(KeyCode.Escape);
             Assert.True(Application.quitRequested);
         }
 
@@ -221,7 +213,7 @@ namespace Game.Tests
 
             Host.ReleaseMouse();
             Host.Step();
-            Click(GameObject.Find("RetryButton"));
+            Tap("RetryButton");
             Assert.NotSame(ui, InGameUI.Instance);
             Assert.Equal("Level1", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
@@ -241,10 +233,10 @@ namespace Game.Tests
             Scenes.Register();
             Host.OpenScene("Menu");
             Host.Step();
-            Click(GameObject.Find("SettingsBt"));
-            Click(GameObject.Find("GodBt"));
-            Escape();
-            Click(GameObject.Find("StartBt"));
+            Tap("SettingsBt");
+            Tap("GodBt");
+            Key(KeyCode.Escape);
+            Tap("StartBt");
             Host.Step(30);
             StartLevel(7.2f);
             Assert.Equal("Level7", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -308,7 +300,7 @@ namespace Game.Tests
             Assert.False(PlayerPrefs.HasKey("2_KillObjective"));
             Assert.False(PlayerPrefs.HasKey("currentLevel"));
 
-            Click(GameObject.Find("MenuButton"));
+            Tap("MenuButton");
             Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 

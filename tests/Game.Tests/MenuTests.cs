@@ -14,8 +14,6 @@ namespace Game.Tests
             Host.Step();
         }
 
-        static void Tap(string name) { Click(GameObject.Find(name)); }
-
         static string Scene { get { return SceneManager.GetActiveScene().name; } }
         static Vector3 CameraAt { get { return Camera.main.transform.position; } }
         static System.Collections.Generic.List<string> Voice
@@ -73,10 +71,10 @@ namespace Game.Tests
             Host.Step(30);
             Tap("HangerBt");
             Assert.Equal(new Vector3(20, 0, -10), CameraAt);
-            Escape();
+            Key(KeyCode.Escape);
             Host.Step(30);
             Assert.Equal(new Vector3(-10, 8, -10), CameraAt);
-            Escape();
+            Key(KeyCode.Escape);
             Host.Step(60);
             Assert.Equal(new Vector3(0, 0, -10), CameraAt);
             Assert.True(GameObject.Find("StartBt"));
@@ -91,7 +89,7 @@ namespace Game.Tests
             }
             Assert.Contains("Roll", Find<Animation>("CreditsRoll").played);
             Assert.False(Application.quitRequested);
-            Escape();
+            Key(KeyCode.Escape);
             Assert.True(Application.quitRequested);
 
             Tap("GalleryBt");

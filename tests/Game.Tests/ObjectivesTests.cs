@@ -55,11 +55,11 @@ namespace Game.Tests
 
             // G8 with M4: from the end menu to the hangar, and from there back to the level
             Host.ReleaseMouse();
-            Click(GameObject.Find("HangarButton"));
+            Tap("HangarButton");
             Host.Step();
             Assert.Equal(new Vector3(20, 0, -10), Camera.main.transform.position);
             Host.Step(50);
-            Click(GameObject.Find("BackToLevelBt"));
+            Tap("BackToLevelBt");
             Assert.Equal("Level2", SceneManager.GetActiveScene().name);
             Assert.Empty(Host.Errors);
         }
@@ -86,7 +86,7 @@ namespace Game.Tests
 
             // G8 with M3: from the end menu to level select
             Host.Step(50);
-            Click(GameObject.Find("LevelSelectButton"));
+            Tap("LevelSelectButton");
             Host.Step();
             Assert.True(GameObject.Find("Levels"));
             Assert.Empty(Host.Errors);

@@ -58,7 +58,7 @@ namespace Game.Tests
 
             Host.ReleaseMouse();
             Host.Step();
-            Click(GameObject.Find("DoranBt"));
+            Tap("DoranBt");
             Host.Step(80);
             Assert.Equal("Prologue", Scene);
             audio = Hold();

@@ -12,7 +12,7 @@ namespace Game.Tests
             Scenes.Register();
             Host.OpenScene("Menu");
             Host.Step();
-            Click(GameObject.Find("ExtraBt"));
+            Tap("ExtraBt");
             var form = Find<Registering>("Register");
             GameObject login = GameObject.Find("LoginButton"), register = GameObject.Find("RegisterButton");
             string token = PlayerPrefs.GetString("userToken");
