@@ -274,7 +274,7 @@ namespace Game.Tests
             Assert.NotNull(player.GetComponent<DoubleJeopardy>());
         }
 
-        // rules: death while half-paused ends the game: game-over screen, normal time, no more pausing, nothing saved; back to the menu
+        // rules: death while half-paused ends the game: game-over screen, normal time, no more pausing, nothing saved
         [Fact]
         public void DeathWhileHalfPausedEndsInGameOver()
         {
@@ -299,12 +299,9 @@ namespace Game.Tests
             Assert.False(ShmupCamera.Instance.isMoving);
             Assert.False(PlayerPrefs.HasKey("2_KillObjective"));
             Assert.False(PlayerPrefs.HasKey("currentLevel"));
-
-            Tap("MenuButton");
-            Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
-        // rules: a stationary boss left behind ends the level; objectives come from the counts: a bombed target, no damage, too few kills
+        // rules: a stationary boss left behind ends the level; objectives come from the counts: a bombed target, no damage, too few kills; back to the menu
         [Fact]
         public void ObjectivesAreEvaluatedFromWhatTheLevelCounted()
         {
@@ -333,6 +330,11 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("2_NoDamageObjective"));
             Assert.Equal(Color.gray, InGameUI.Instance.txtGameOver.color);
             Assert.Equal(5, PlayerPrefs.GetInt("currentLevel"));
+
+            Host.ReleaseMouse();
+            Run(1f);
+            Tap("MenuButton");
+            Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
     }
 }
