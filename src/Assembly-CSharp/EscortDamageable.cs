@@ -26,7 +26,10 @@ public class EscortDamageable : Damageable
     {
         base.Die();
 
-        OnEscortDied();
+        if (OnEscortDied != null)
+        {
+            OnEscortDied();
+        }
         MessageDispatcher.Instance.DispatchEvent(GameEvent.EventNames.EscortDied);
     }
 
@@ -51,6 +54,9 @@ public class EscortDamageable : Damageable
     {
         base.TakeDamage(amount);
 
-        OnEscortGotDamage();
+        if (OnEscortGotDamage != null)
+        {
+            OnEscortGotDamage();
+        }
     }
 }

@@ -25,7 +25,10 @@ public class EscortVisual : MonoBehaviour {
     void OnDisable()
     {
         patternSpawner.OnEscortSpawned -= OnEscortSpawned;
-        escortDamageable.OnEscortGotDamage -= EscortGotDamage;
+        if (escortDamageable)
+        {
+            escortDamageable.OnEscortGotDamage -= EscortGotDamage;
+        }
     }
 
     void EscortGotDamage()

@@ -15,8 +15,8 @@ public class Registering : MonoBehaviour
 
     public string gameID = "7";
 
-    private string RegisterURL = "http://www.games.example/ugame_api/register/?";
-    private string LoginURL = "http://www.games.example/ugame_api/login/?";
+    private string RegisterURL = "https://www.games.example/ugame_api/register/?";
+    private string LoginURL = "https://www.games.example/ugame_api/login/?";
 
     void Awake()
     {

@@ -29,11 +29,6 @@ public class UI_Pulse : MonoBehaviour {
 	void Update () {
         if (Time.time > nextTime)
             SetParameters();
-
-        if (isUp)
-            img.CrossFadeAlpha(fadeTo, FadeInTime, true);
-        else
-            img.CrossFadeAlpha(fadeTo, FadeOutTime, true);
     }
 
     private void SetParameters()
@@ -50,6 +45,11 @@ public class UI_Pulse : MonoBehaviour {
         }
 
         isUp = !isUp;
+
+        if (isUp)
+            img.CrossFadeAlpha(fadeTo, FadeInTime, true);
+        else
+            img.CrossFadeAlpha(fadeTo, FadeOutTime, true);
     }
 
     IEnumerator Delay(float delay)

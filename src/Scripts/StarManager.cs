@@ -29,7 +29,7 @@ public class StarManager : MonoBehaviour
 
                 instance.stars = Mathf.Min(value, 99999);
                 instance.txtStars.text = instance.stars.ToString();
-                PlayerPrefs.SetInt("Stars", value);
+                PlayerPrefs.SetInt("Stars", instance.stars);
             }
             instance.myAnim.Play("ValueChanged");
 

@@ -19,6 +19,11 @@ public class TankRailTextureOffset : MonoBehaviour {
         material.SetTextureOffset("_MainTex", new Vector2(offset, 0));
     }
 
+    void OnDestroy()
+    {
+        EnemyBoss.OnBossDied -= Stop;
+    }
+
     void Stop()
     {
         scrollSpeed = 0f;

@@ -101,9 +101,15 @@ public abstract class Weapon : MonoBehaviour
             nextShootTime = Time.time + 10000f;
             isAcitivated = false;
             enabled = false;
+            PlayerDamageable.OnPlayerDied -= PlayerDied;
             if (collider_)
                 collider_.enabled = false;
         }
+    }
+
+    void OnDestroy()
+    {
+        PlayerDamageable.OnPlayerDied -= PlayerDied;
     }
 
     public void Die()

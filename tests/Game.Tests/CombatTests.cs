@@ -22,7 +22,8 @@ namespace Game.Tests
 
         static List<string> Sounds() { return GameObject.Find("AudioManager").GetComponents<AudioSource>()[0].played; }
 
-        // G3: spawners wake when the camera's top edge reaches them; modifiers apply; enemies activate in view and leave
+        // G3: spawners wake when the camera's top edge reaches them; modifiers apply; enemies activate in view and leave;
+        // a spawner of crates (damageable, not enemies) gives them its hp
         [Fact]
         public void G3_SpawnersWakeAtTheTopEdgeAndSendTheirWaves()
         {
@@ -32,6 +33,9 @@ namespace Game.Tests
                 var waves = Find<LevelManager>("LevelManager");
                 waves.hpModifier = 2;
                 waves.starModifier = 2;
+                var crate = Scenes.Prefab("Crate", typeof(BoxCollider2D));
+                Scenes.Set(Scenes.Set(crate.AddComponent<LootDropper>(), "lootIDs", new[] { Pool.Pickup_Star }), "lootChances", new[] { 1 });
+                Scenes.Spawner<Spawner>(null, "CrateSpawner", new Vector3(8f, 40f, 0f), 2, 0.5f).spawneePrefab = crate;
             });
             Begin(12f);
             Transform tankSpawner = GameObject.Find("TankSpawner").transform;
@@ -42,6 +46,10 @@ namespace Game.Tests
             Assert.Equal(6, tank.StarCount);
             var gun = tank.GetComponent<Turret>();
             Assert.Equal(2, gun.burstCount);
+            var crates = GameObject.Find("CrateSpawner").GetComponentsInChildren<LootDropper>();
+            Assert.Equal(2, crates.Length);
+            Assert.All(crates, c => Assert.Equal(40, c.maxHp));
+            Assert.Empty(Host.Errors);
             Assert.False(gun.enabled);
             Run(0.3f);
             Assert.True(gun.enabled);
@@ -174,6 +182,7 @@ namespace Game.Tests
         }
 
         // rules: a pooled enemy takes no damage while invincible, dies once at 0 hp and goes back to its pool; pools are bounded;
+        // a loot plane reset again keeps one glow; a pool whose prefab has its pool component on a child hands out instances;
         // a missile flying off the side of the screen goes back to its pool
         [Fact]
         public void PooledEnemiesDieOnceAndReturnToTheirPool()
@@ -209,11 +218,41 @@ namespace Game.Tests
             Assert.Null(pool.GetInstance(far, Quaternion.identity));
             Assert.Null(PoolManager.Instance.GetPool(Pool.Enemy_Tank));
 
+            enemy.dropsLoot = true;
+            enemy.Reset();
+            enemy.Reset();
+            Assert.Single(plane.GetComponentsInChildren<ParticleSystem>(true));
+            var chest = Scenes.Prefab("Chest");
+            Scenes.Make("Lid", chest.transform, typeof(PoolObject));
+            Assert.NotNull(new ObjectPool(1, 2, chest, PoolManager.Instance.transform).GetInstance(far, Quaternion.identity));
+
             Vector3 centre = Camera.main.transform.position;
             var missile = PoolManager.Instance.GetPool(Pool.Bullet_Missile).GetInstance(new Vector3(centre.x, centre.y, 0f), Quaternion.Euler(0f, 0f, -90f)).GetComponent<Missile>();
             missile.maximumSpeed = 20f;
             missile.Reset();
             Assert.True(RunUntil(() => !missile.gameObject.activeSelf, 3f));
+        }
+
+        // rules: a missile launcher modified for its spawn gets its own stats back when it is reset
+        [Fact]
+        public void ModifiedMissileLauncherGetsItsStatsBackOnReset()
+        {
+            Open();
+            var launcher = Scenes.Make("Launcher", null).AddComponent<SAM>();
+            launcher.forwardForce = 20f;
+            launcher.lateralForce = 60f;
+            launcher.maximumSpeed = 20f;
+            launcher.damage = 15;
+            var modifier = launcher.gameObject.AddComponent<MissileLauncherModifier>();
+            modifier.forwardForce = modifier.lateralForce = modifier.maximumSpeed = 5f;
+            modifier.attackDamage = 1;
+            modifier.targetType = Enums.EnemyTargetType.Escort;
+            modifier.Modify(launcher.gameObject);
+            Assert.Equal(new object[] { 5f, 5f, 5f, 1, Enums.EnemyTargetType.Escort },
+                new object[] { launcher.forwardForce, launcher.lateralForce, launcher.maximumSpeed, launcher.damage, launcher.targetType });
+            launcher.Reset();
+            Assert.Equal(new object[] { 20f, 60f, 20f, 15, Enums.EnemyTargetType.Player },
+                new object[] { launcher.forwardForce, launcher.lateralForce, launcher.maximumSpeed, launcher.damage, launcher.targetType });
         }
 
         // rules: a colliding enemy hurts the player and dies; at low hp a merciful enemy's death drops health that heals

@@ -79,7 +79,7 @@ public class EffectsTests : EngineTest
         Host.SetAcceleration(new Vector3(0.2f, -0.4f, 0));
         Host.Step(25);
         Assert.InRange(black.color.a, 0.4f, 0.6f);
-        Assert.Equal(1f, pulse.crossFadeTarget);
+        Assert.Equal(0.2f, pulse.crossFadeTarget);
         Near(new Vector3(-0.5f, 1, 0), grid.position);
         Assert.Empty(blip.played);
         radar.rotation = Quaternion.Euler(0, 0, 70);

@@ -148,7 +148,8 @@ namespace Game.Tests
 
         static Transform Phase(EnemyBoss boss, int n) { return boss.transform.Find("Phases/Phase" + n); }
 
-        // G7: the boss comes: the camera catches up, phases of slots one after another, then the boss; its death ends the level
+        // G7: the boss comes: the camera catches up, phases of slots one after another, then the boss; its death ends the level.
+        // The screen's edge colliders stand apart from the camera: the camera carries them along as it catches up.
         [Fact]
         public void G7_BossFightPhaseByPhaseThenTheLevelCompletes()
         {
@@ -156,10 +157,16 @@ namespace Game.Tests
             {
                 Scenes.Level(Scenes.DebugStats(), null);
                 GameObject.Find("BossSpawner").transform.position = new Vector3(0f, 40f, 0f);
+                foreach (string edge in new[] { "TopCollider", "BottomCollider", "GarbageCollector" })
+                {
+                    GameObject.FindWithTag(edge).transform.SetParent(null, true);
+                }
             });
             Begin();
             var boss = Find<EnemyBoss>("Boss(Clone)");
             Assert.Equal(14f, ShmupCamera.Instance.speed, 3);
+            Run(0.5f);
+            Assert.Equal(Camera.main.transform.position.y + 50f * Mathf.Tan(30f * Mathf.Deg2Rad), GameObject.FindWithTag("TopCollider").transform.position.y, 2);
             Assert.True(RunUntil(() => ShmupCamera.Instance.speed == 10f, 4f));
             Assert.Equal(2, Phase(boss, 1).GetComponentsInChildren<Turret>().Length);
             Assert.Equal(5, Phase(boss, 1).GetComponentInChildren<Turret>().burstCount);
@@ -301,7 +308,8 @@ namespace Game.Tests
             Assert.False(PlayerPrefs.HasKey("currentLevel"));
         }
 
-        // rules: a stationary boss left behind ends the level; objectives come from the counts: a bombed target, no damage, too few kills; back to the menu
+        // rules: a stationary boss left behind ends the level; objectives come from the counts: a bombed target, no damage, too few kills
+        // (the no-damage status shown again after it was hidden still hears of the level's end); back to the menu
         [Fact]
         public void ObjectivesAreEvaluatedFromWhatTheLevelCounted()
         {
@@ -319,6 +327,9 @@ namespace Game.Tests
                 depot.layer = Scenes.EnemyLayer;
             });
             Begin(8f);
+            GameObject noDamage = GameObject.Find("NoDamageStatus");
+            noDamage.SetActive(false);
+            noDamage.SetActive(true);
             Assert.True(RunUntil(() => EndMenu().triggers.Count > 0, 20f, () => Aim(8f, -14f)));
             Assert.Equal(new[] { "LevelCompelete" }, EndMenu().triggers);
             Assert.NotNull(GameObject.Find("LevelEndMarker").transform.parent);

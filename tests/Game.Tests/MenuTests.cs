@@ -166,6 +166,14 @@ namespace Game.Tests
             Assert.Equal(Fa.faConvert("اچ-3"), Find<TextMesh>("MissionName").text);
             for (int i = 0; i < 8; i++) Tap("PreviousBt");
             Assert.Equal(Fa.faConvert("شعیبیه"), Find<TextMesh>("MissionName").text);
+
+            // the final level done, the saved level is past the last mark: level select opens on the last level
+            PlayerPrefs.SetInt("currentLevel", 8);
+            OpenMenu();
+            Tap("StartBt");
+            Assert.Equal(Fa.faConvert("اچ-3"), Find<TextMesh>("MissionName").text);
+            Assert.True(GameObject.Find("StartLevelBt"));
+            Assert.Empty(Host.Errors);
         }
 
         // M6

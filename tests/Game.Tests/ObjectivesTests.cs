@@ -53,10 +53,13 @@ namespace Game.Tests
             Assert.False(ShmupCamera.Instance.isMoving);
             Assert.Equal(0, Saved("EscortObjective"));
 
-            // G8 with M4: from the end menu to the hangar, and from there back to the level
+            // G8 with M4: from the end menu to the hangar, in normal time whatever the keys made it, and from there back to the level
             Host.ReleaseMouse();
+            Key(KeyCode.KeypadMinus);
             Tap("HangarButton");
             Host.Step();
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(0.02f, Time.fixedDeltaTime, 4);
             Assert.Equal(new Vector3(20, 0, -10), Camera.main.transform.position);
             Host.Step(50);
             Tap("BackToLevelBt");
@@ -84,11 +87,38 @@ namespace Game.Tests
             Assert.True(damageable.IsDead);
             Assert.Contains("Gameover", Find<Animator>("LevelEndMenu").triggers);
 
-            // G8 with M3: from the end menu to level select
+            // G8 with M3: from the end menu to level select, in normal time
             Host.Step(50);
+            Key(KeyCode.KeypadPlus);
             Tap("LevelSelectButton");
             Host.Step();
             Assert.True(GameObject.Find("Levels"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Host.Errors);
+        }
+
+        // rules: with no escort bar listening the escort still spawns and takes hits; its death in a boss fight fails the level
+        [Fact]
+        public void EscortDyingInTheBossFightFailsTheLevelWithNoBarListening()
+        {
+            Scenes.Register();
+            Host.AddScene("EscortBoss", () =>
+            {
+                Scenes.EscortLevel();
+                GameObject.Find("EscortBar").SetActive(false);
+                Scenes.BossSpawner(new Vector3(0f, 32f, 0f));
+            });
+            Host.OpenScene("EscortBoss");
+            Host.Step();
+            Fly(0.5f, 30);
+            Assert.NotNull(GameObject.Find("Boss(Clone)"));
+            GameObject escort = GameObject.FindWithTag("Escort");
+            Shoot(escort, Enums.EnemyTargetType.Escort);
+            Host.Step(5);
+            Shoot(escort, Enums.EnemyTargetType.Escort);
+            Assert.True(escort.GetComponent<EscortDamageable>().IsDead);
+            Host.Step(150);
+            Assert.Equal(new[] { "Gameover" }, Find<Animator>("LevelEndMenu").triggers);
             Assert.Empty(Host.Errors);
         }
 

@@ -36,7 +36,8 @@ namespace Game.Tests
             form.txtUsername.text = "خلبان";
             Click(register);
             string fields = "email=pilot%40mail.example&password=p%26ss%20word&tokenuser=" + token + "&game_id=7";
-            Assert.Equal("http://www.games.example/ugame_api/login/?" + fields, Application.OpenedURLs[0]);
+            Assert.Equal("https://www.games.example/ugame_api/login/?" + fields, Application.OpenedURLs[0]);
+            Assert.StartsWith("https://www.games.example/ugame_api/register/?", Application.OpenedURLs[1]);
             Assert.Contains("&username=" + System.Uri.EscapeDataString("خلبان") + "&", Application.OpenedURLs[1]);
             Assert.Contains("&password=p%26ss%20word&", Application.OpenedURLs[1]);
             Assert.EndsWith("&tokenuser=" + token + "&game_id=7", Application.OpenedURLs[1]);

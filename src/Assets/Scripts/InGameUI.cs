@@ -85,12 +85,16 @@ public class InGameUI : MonoBehaviour
 
     public void Hanger()
     {
+        Time.timeScale = 1;
+        Time.fixedDeltaTime = GameController.Instance.DefaultFixedDeltaTime;
         PlayerPrefs.SetInt("DirectToHanger", 1);
         SceneManager.LoadScene("Menu");
     }
 
     public void LevelSelect()
     {
+        Time.timeScale = 1;
+        Time.fixedDeltaTime = GameController.Instance.DefaultFixedDeltaTime;
         PlayerPrefs.SetInt("DirectToLevelSelect", 1);
         SceneManager.LoadScene("Menu");
     }

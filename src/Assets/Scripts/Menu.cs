@@ -55,7 +55,7 @@ public class Menu : MonoBehaviour
         instance = this;
         cameraAnim = Camera.main.GetComponent<Animation>();
         cameraTrans = cameraAnim.transform;
-        currentLevel = PlayerPrefs.GetInt("currentLevel", 1);
+        currentLevel = Mathf.Min(PlayerPrefs.GetInt("currentLevel", 1), levels.transform.childCount);
         hangerPos = new Vector3(20, 0, cameraTrans.position.z);
         if (PlayerPrefs.GetInt("DirectToHanger", 0) == 1)
         {

@@ -40,6 +40,6 @@ public class EnemyRegistry : MonoBehaviour
             target = objectList[0];
         }
 
-        return target;
+        return null == target || !target.gameObject.activeInHierarchy ? null : target;
     }
 }

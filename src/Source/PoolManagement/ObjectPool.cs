@@ -41,7 +41,7 @@ public class ObjectPool
         {
             if (activeCount + unusedInstances.Count < maxInstanceCount)
             {
-                instance = CreateInstance(activeCount + unusedInstances.Count - 1, true);
+                instance = CreateInstance(activeCount + unusedInstances.Count, true);
                 ++activeCount;
             }
             else
@@ -53,7 +53,7 @@ public class ObjectPool
         instance.transform.position = position;
         instance.transform.rotation = rotation;
         instance.SetActive(true);
-        instance.GetComponent<PoolObject>().Unfree();
+        instance.GetComponentInChildren<PoolObject>().Unfree();
 
         return instance;
     }

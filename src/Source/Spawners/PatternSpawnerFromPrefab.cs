@@ -36,7 +36,10 @@ public class PatternSpawnerFromPrefab : SpawnerBase
             EnemyRegistry.Instance.Enlist(enemy.transform);
         }
 
-        OnEscortSpawned();
+        if (OnEscortSpawned != null)
+        {
+            OnEscortSpawned();
+        }
 
         return spawn;
     }

@@ -113,13 +113,12 @@ public class ShmupCamera : StateMachine
         if (null != player)
         {
             targetPosition.x = Mathf.Sin(player.transform.position.x / driftSensitivity) * driftAmplitude;
+            _transform.position = targetPosition;
         }
         else
         {
             Center();
         }
-
-        _transform.position = targetPosition;
     }
 
     void UpdatePosition()
@@ -132,7 +131,7 @@ public class ShmupCamera : StateMachine
     {
         if (Mathf.Abs(_transform.position.x) >= centerThreshold)
         {
-            transform.Translate(speed * Time.fixedDeltaTime * Mathf.Abs(_transform.position.x) * Vector3.left);
+            transform.Translate(speed * Time.fixedDeltaTime * _transform.position.x * Vector3.left);
         }
         else
         {
@@ -279,6 +278,7 @@ public class ShmupCamera : StateMachine
         public override void FixedUpdate()
         {
             _owner.UpdatePosition();
+            _owner.UpdateColliders();
         }
 
         public override void OnLeave(GameEvent.EventNames havEvent)
@@ -305,6 +305,7 @@ public class ShmupCamera : StateMachine
         public override void FixedUpdate()
         {
             _owner.UpdatePosition();
+            _owner.UpdateColliders();
         }
     }
 

@@ -190,6 +190,11 @@ public class Player : StateMachine
         GameController.OnHalfUnpaused += EnableInput;
 	}
 
+    void OnDestroy()
+    {
+        GameController.OnHalfUnpaused -= EnableInput;
+    }
+
     public void Initialize()
     {
         playerHeight = transform.position.z;
@@ -318,6 +323,7 @@ public class Player : StateMachine
         position.z = playerHeight;
         position.y += touchOffset;
 
+        UpdateClampValues(position.y);
         position.y = Mathf.Clamp(position.y, cameraBottomPos, cameraTopPos);
         //camera's left & right depends on camera's top & bottom
         UpdateClampValues(position.y);
@@ -343,7 +349,7 @@ public class Player : StateMachine
         {
             newRoll = Mathf.Lerp(rollAmplitude, -rollAmplitude, Mathf.InverseLerp(-rollSensitivity, rollSensitivity, translate.x));
         }
-        jetTransform.localRotation = Quaternion.Euler(new Vector3(jetTransform.rotation.x, newRoll, jetTransform.rotation.z));
+        jetTransform.localRotation = Quaternion.Euler(new Vector3(jetTransform.localEulerAngles.x, newRoll, jetTransform.localEulerAngles.z));
     }
 
     /// <summary>

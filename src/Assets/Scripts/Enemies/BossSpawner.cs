@@ -7,6 +7,7 @@ public class BossSpawner : SpawnerBase
     Transform _transform;
     protected override void Awake ()
     {
+        base.Awake();
         _transform = transform;
     }
     

@@ -298,6 +298,8 @@ public class EnemyBase : Damageable
 
     void HandleGlow()
     {
+        FreeGlow();
+
         if (dropsLoot)
         {
             var glowPool = PoolManager.Instance.GetPool(glowParticleId);

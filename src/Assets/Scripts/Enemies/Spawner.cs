@@ -21,9 +21,12 @@ public class Spawner : SpawnerBase
         
         EnemyBase spawnBase = spawn.GetComponentInChildren<EnemyBase>();
         SetSpawnParams(spawn, spawnBase);
-        spawnBase.ApplyModifiers(spawnModifiers);
 
-        EnemyRegistry.Instance.Enlist(spawnBase.transform);
+        if (spawnBase)
+        {
+            spawnBase.ApplyModifiers(spawnModifiers);
+            EnemyRegistry.Instance.Enlist(spawnBase.transform);
+        }
 
         return spawn;
     }

@@ -25,6 +25,7 @@ public abstract class SpawnerBase : MonoBehaviour
     protected virtual void Awake()
     {
         spawnModifiers = GetComponents<ISpawnModifier>();
+        _collider = GetComponent<BoxCollider2D>();
     }
 
     void Update ()

@@ -49,8 +49,7 @@ namespace Messaging
                 {
                     DispatchEvent(delayedEvents[i].ev);
                     delayedEvents.Remove(delayedEvents[i]);
-                    if (i == delayedEvents.Count)
-                        break;
+                    i--;
                 }
             }
         }
@@ -111,7 +110,7 @@ namespace Messaging
         
             if (subscriptions.ContainsKey(havEvent))
             {
-                List<ISubscriber> subscribers = subscriptions[havEvent];
+                List<ISubscriber> subscribers = new List<ISubscriber>(subscriptions[havEvent]);
                 for (int i = 0; i < subscribers.Count; i++)
                 {
                     subscribers[i].PushEvent(havEvent);

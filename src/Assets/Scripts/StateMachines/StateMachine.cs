@@ -123,8 +123,8 @@ namespace Automata
                         previousState = activeState;
                         nextState = transitions[i].toState;
                         previousState.OnLeave(eventName);
-                        nextState.OnEnter(eventName);
                         activeState = nextState;
+                        nextState.OnEnter(eventName);
                         break;
                     }                    
                 }

@@ -109,6 +109,7 @@ public class GameController : StateMachine {
 		AddTransition (bossFight, gameOver, GameEvent.EventNames.PlayerDied);
 
 		AddTransition (playing, gameOver, GameEvent.EventNames.EscortDied);
+		AddTransition (bossFight, gameOver, GameEvent.EventNames.EscortDied);
 
 		AddTransition (playing, bossFight, GameEvent.EventNames.BossFight);
 		AddTransition (bossFight, levelComplete, GameEvent.EventNames.LevelComplete);

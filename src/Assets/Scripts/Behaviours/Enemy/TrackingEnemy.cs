@@ -111,7 +111,7 @@ public class TrackingEnemy : MonoBehaviour, IResettable
         else if (Mode.Fixed == mode)
         {
             _transform.rotation = Quaternion.identity;
-            _transform.Rotate(Vector3.back, (rotation + 90.0f) * Mathf.Deg2Rad);
+            _transform.Rotate(Vector3.back, rotation + 90.0f);
         }
 
         else if (Mode.Oscillating == mode)

@@ -38,6 +38,7 @@ public class Projectile : MonoBehaviour
 
         GameObject go = GameObject.CreatePrimitive(PrimitiveType.Cube);
         go.transform.position = pc;
+        Destroy(go, t);
     }
 
     void FindProjectileVelocity()

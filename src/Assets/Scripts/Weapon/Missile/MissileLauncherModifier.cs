@@ -10,8 +10,6 @@ public class MissileLauncherModifier : WeaponModifier
 
     public override void Modify(Weapon weapon)
     {
-        base.Modify(weapon);
-        
         MissileLauncher launcher = weapon as MissileLauncher;
         
         if (null == launcher)
@@ -22,8 +20,10 @@ public class MissileLauncherModifier : WeaponModifier
 
         if (null == launcher.statBackup)
         {
-            launcher.statBackup = new WeaponStatBackup(launcher);
+            launcher.statBackup = new MissileLauncherStatBackup(launcher);
         }
+
+        base.Modify(weapon);
 
         if (forwardForce >= 0.0f)
         {

@@ -9,6 +9,7 @@ public class MissileLauncherStatBackup : WeaponStatBackup
 
     public MissileLauncherStatBackup(MissileLauncher launcher) : base(launcher)
     {
+        Backup(launcher);
     }
 
     public void Backup(MissileLauncher launcher)

@@ -17,7 +17,7 @@ public class EnemyKillStatus : MonoBehaviour {
 		GameController.OnGameOver -= Gameover;
 	}
 
-	private void Start () {
+	private void OnEnable () {
 		GameController.OnLevelComplete += LevelCompelete;
 		GameController.OnGameOver += Gameover;
 

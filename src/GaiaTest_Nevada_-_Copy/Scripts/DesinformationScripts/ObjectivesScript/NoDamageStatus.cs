@@ -15,7 +15,7 @@ public class NoDamageStatus : MonoBehaviour {
 		GameController.OnGameOver -= Gameover;
 	}
 
-	private void Start () {
+	private void OnEnable () {
 		GameController.OnLevelComplete += LevelCompelete;
 		GameController.OnGameOver += Gameover;
 
