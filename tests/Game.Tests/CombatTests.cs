@@ -65,8 +65,6 @@ namespace Game.Tests
             Assert.True(RunUntil(() => !tank, 6f));
         }
 
-        static float CameraTop() { return Camera.main.transform.position.y + 50f * Mathf.Tan(30f * Mathf.Deg2Rad); }
-
         // G4: a tracking turret fires bursts at the player (leading it with the interceptor); hits hurt and show blood
         [Fact]
         public void G4_TurretFiresBurstsAtThePlayerAndHurtsIt()

@@ -63,6 +63,9 @@ namespace Game.Tests
             return done();
         }
 
+        /// <summary>The y of the camera's top edge on the play plane.</summary>
+        protected static float CameraTop() { return Camera.main.transform.position.y + 50f * Mathf.Tan(30f * Mathf.Deg2Rad); }
+
         protected static GameObject[] Active(string tag) { return GameObject.FindGameObjectsWithTag(tag); }
     }
 
@@ -166,7 +169,7 @@ namespace Game.Tests
             var boss = Find<EnemyBoss>("Boss(Clone)");
             Assert.Equal(14f, ShmupCamera.Instance.speed, 3);
             Run(0.5f);
-            Assert.Equal(Camera.main.transform.position.y + 50f * Mathf.Tan(30f * Mathf.Deg2Rad), GameObject.FindWithTag("TopCollider").transform.position.y, 2);
+            Assert.Equal(CameraTop(), GameObject.FindWithTag("TopCollider").transform.position.y, 2);
             Assert.True(RunUntil(() => ShmupCamera.Instance.speed == 10f, 4f));
             Assert.Equal(2, Phase(boss, 1).GetComponentsInChildren<Turret>().Length);
             Assert.Equal(5, Phase(boss, 1).GetComponentInChildren<Turret>().burstCount);
