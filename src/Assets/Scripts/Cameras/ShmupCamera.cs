@@ -232,7 +232,7 @@ public class ShmupCamera : StateMachine
 
         }
 
-        public override void OnEnter(GameEvent.EventNames havEvent)
+        public override void OnEnter(GameEvent.EventNames eventName)
         {
             _owner.isMoving = true;
         }
@@ -270,7 +270,7 @@ public class ShmupCamera : StateMachine
             defaultSpeed = _owner.speed;
         }
 
-        public override void OnEnter(GameEvent.EventNames havEvent)
+        public override void OnEnter(GameEvent.EventNames eventName)
         {
             _owner.speed = _owner.catchUpFactor * defaultSpeed;
         }
@@ -281,7 +281,7 @@ public class ShmupCamera : StateMachine
             _owner.UpdateColliders();
         }
 
-        public override void OnLeave(GameEvent.EventNames havEvent)
+        public override void OnLeave(GameEvent.EventNames eventName)
         {
             _owner.speed = defaultSpeed;
         }
@@ -318,7 +318,7 @@ public class ShmupCamera : StateMachine
 
         }
 
-        public override void OnEnter(GameEvent.EventNames havEvent)
+        public override void OnEnter(GameEvent.EventNames eventName)
         {
             startTime = Time.time;
             stopTime = Time.time + _owner.stopLag;

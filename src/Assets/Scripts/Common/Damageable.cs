@@ -242,7 +242,7 @@ public abstract class Damageable : MonoBehaviour
     {
         if (isTinted)
 		{
-			SetTint(Color.Lerp(tintColor, Color.black, (float)(tintedFrameCount++) / (float)maxTintedFrameCount));
+			SetTint(Color.Lerp(tintColor, Color.black, (float)(tintedFrameCount++) / maxTintedFrameCount));
 
             if (tintedFrameCount > maxTintedFrameCount)
             {
@@ -263,7 +263,6 @@ public abstract class Damageable : MonoBehaviour
 
     public float GetHpRatio()
     {
-        float hpRatio = (float)hp / (float)maxHp;
-        return hpRatio;
+        return (float)hp / maxHp;
     }
 }

@@ -24,7 +24,7 @@ public class Player : StateMachine
             owner_ = (Player)owner;
         }
 
-        public override void OnEnter(GameEvent.EventNames havEvent)
+        public override void OnEnter(GameEvent.EventNames eventName)
         {
         }
     }
@@ -43,7 +43,7 @@ public class Player : StateMachine
             owner_ = (Player)owner;
         }
 
-        public override void OnEnter(GameEvent.EventNames havEvent)
+        public override void OnEnter(GameEvent.EventNames eventName)
         {
             owner_.jetTransform = owner_.transform.GetComponentInChildren<MeshRenderer>().gameObject.transform;
             var position = owner_.jetTransform.localPosition;
@@ -102,7 +102,7 @@ public class Player : StateMachine
             set;
         }
 
-        public override void OnEnter(GameEvent.EventNames havEvent)
+        public override void OnEnter(GameEvent.EventNames eventName)
         {
             if (OnPlayerLeaving != null)
             {
@@ -380,8 +380,7 @@ public class Player : StateMachine
     float GetXOfBoundary(Vector3 normal, float distance, float y0)
     {
         var u = normal.y * y0 + distance;
-        var x = u / -normal.x;
-        return x;
+        return u / -normal.x;
     }
 
     void OnTriggerExit2D(Collider2D collider)

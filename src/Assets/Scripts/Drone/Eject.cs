@@ -8,7 +8,7 @@ public class Eject : MonoBehaviour
     {
         if (other.tag == "TopCollider")
         {
-            GameObject eject = Instantiate(ejectParticle, PlayerSpawner.Instance.Player.transform.position, Quaternion.identity);
+            Instantiate(ejectParticle, PlayerSpawner.Instance.Player.transform.position, Quaternion.identity);
             AudioManager.PlaySound("Explosion");
             AudioManager.PlaySoundSingle("Missile2");
             Destroy(gameObject);

@@ -15,7 +15,7 @@ public class BossSpawner : SpawnerBase
     {
         base.Spawn();
 
-        GameObject spawn = Instantiate(spawneePrefab, _transform.position, spawneePrefab.transform.rotation) as GameObject;
+        GameObject spawn = Instantiate(spawneePrefab, _transform.position, spawneePrefab.transform.rotation);
         EnemyBase spawnBody = spawn.GetComponentInChildren<EnemyBase>();
         SetEnemyParams(spawnBody);
 

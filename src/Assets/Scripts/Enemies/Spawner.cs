@@ -16,7 +16,7 @@ public class Spawner : SpawnerBase
     {
         base.Spawn();
 
-        GameObject spawn = Instantiate(spawneePrefab, _transform.position, spawneePrefab.transform.rotation) as GameObject;
+        GameObject spawn = Instantiate(spawneePrefab, _transform.position, spawneePrefab.transform.rotation);
         spawn.transform.parent = _transform;
         
         EnemyBase spawnBase = spawn.GetComponentInChildren<EnemyBase>();

@@ -2,6 +2,6 @@ namespace Messaging
 {
     public interface ISubscriber
     {
-        void PushEvent(GameEvent.EventNames havEvent);
+        void PushEvent(GameEvent.EventNames eventName);
     }
 }

@@ -15,10 +15,10 @@ namespace Messaging
             public GameEvent.EventNames ev;
             public float time;
 
-            public DelayedEvent(GameEvent.EventNames havEvent, float delay)
+            public DelayedEvent(GameEvent.EventNames eventName, float dispatchTime)
             {
-                ev = havEvent;
-                time = delay;
+                ev = eventName;
+                time = dispatchTime;
             }
         }
 
@@ -99,21 +99,21 @@ namespace Messaging
         /// <summary>
         /// Dispatchs the event to all subscribed objects.
         /// </summary>
-        /// <param name="havEvent">Event name.</param>
-        public void DispatchEvent(GameEvent.EventNames havEvent, float delay = -1)
+        /// <param name="eventName">Event name.</param>
+        public void DispatchEvent(GameEvent.EventNames eventName, float delay = -1)
         {
             if (delay > 0)
             {
-                delayedEvents.Add(new DelayedEvent(havEvent, Time.time + delay));
+                delayedEvents.Add(new DelayedEvent(eventName, Time.time + delay));
                 return;
             }
         
-            if (subscriptions.ContainsKey(havEvent))
+            if (subscriptions.ContainsKey(eventName))
             {
-                List<ISubscriber> subscribers = new List<ISubscriber>(subscriptions[havEvent]);
+                List<ISubscriber> subscribers = new List<ISubscriber>(subscriptions[eventName]);
                 for (int i = 0; i < subscribers.Count; i++)
                 {
-                    subscribers[i].PushEvent(havEvent);
+                    subscribers[i].PushEvent(eventName);
                 }
             }
         }

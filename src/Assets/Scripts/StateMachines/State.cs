@@ -40,11 +40,11 @@ namespace Automata
             this.stateMachine = stateMachine;
         }
 
-        public virtual void OnEnter(GameEvent.EventNames havEvent)
+        public virtual void OnEnter(GameEvent.EventNames eventName)
         {           
         }
 
-        public virtual void OnLeave(GameEvent.EventNames havEvent)
+        public virtual void OnLeave(GameEvent.EventNames eventName)
         {         
         }
 
@@ -53,20 +53,20 @@ namespace Automata
             return stateMachine;
         }
 
-        protected void DispatchEvent(GameEvent.EventNames havEvent, float delay = -1)
+        protected void DispatchEvent(GameEvent.EventNames eventName, float delay = -1)
         {
-            stateMachine.DispatchEvent(havEvent, delay);
+            stateMachine.DispatchEvent(eventName, delay);
         }
 
-        protected void PushAndDispatchEvent(GameEvent.EventNames havEvent, float delay = -1)
+        protected void PushAndDispatchEvent(GameEvent.EventNames eventName, float delay = -1)
         {
-            stateMachine.PushEvent(havEvent);
-            stateMachine.DispatchEvent(havEvent, delay);
+            stateMachine.PushEvent(eventName);
+            stateMachine.DispatchEvent(eventName, delay);
         }
 
-        protected void PushEvent(GameEvent.EventNames havEvent)
+        protected void PushEvent(GameEvent.EventNames eventName)
         {
-            stateMachine.PushEvent(havEvent);
+            stateMachine.PushEvent(eventName);
         }
         
         public virtual void Update()

@@ -91,9 +91,9 @@ namespace Automata
         /// Passes an event to the state machine; if the active state has a transition
         /// for that event, the state machine moves to the transition's target state.
         /// </summary>
-        public virtual void PushEvent(GameEvent.EventNames havEvent)
+        public virtual void PushEvent(GameEvent.EventNames eventName)
         {
-            OnEvent(havEvent);
+            OnEvent(eventName);
         }
 
         public virtual void Update()
@@ -141,9 +141,9 @@ namespace Automata
             MessageDispatcher.Instance.Subscribe(this, eventName);
         }
 
-        public void DispatchEvent(GameEvent.EventNames havEvent, float delay = -1)
+        public void DispatchEvent(GameEvent.EventNames eventName, float delay = -1)
         {
-            MessageDispatcher.Instance.DispatchEvent(havEvent, delay);
+            MessageDispatcher.Instance.DispatchEvent(eventName, delay);
         }
 
         public void Unsubscribe(GameEvent.EventNames eventName)

@@ -153,7 +153,7 @@ public class GameController : StateMachine {
 	public class StandBy : State {
 		public StandBy(StateMachine owner, string name) : base(owner, name){}
 
-		public override void OnLeave(GameEvent.EventNames havEvent) {
+		public override void OnLeave(GameEvent.EventNames eventName) {
 			((GameController)stateMachine).StartGame ();
 		}
 	}
@@ -169,7 +169,7 @@ public class GameController : StateMachine {
 			owner_ = (GameController)owner;
 		}
 
-		public override void OnEnter (GameEvent.EventNames havEvent) {
+		public override void OnEnter (GameEvent.EventNames eventName) {
 			owner_.isUnpausing = true;
 		}
 
@@ -211,7 +211,7 @@ public class GameController : StateMachine {
 			owner_ = (GameController)owner;
 		}
 
-		public override void OnEnter(GameEvent.EventNames havEvent) {
+		public override void OnEnter(GameEvent.EventNames eventName) {
 			owner_.isPausing = true;
 			if(null != GameController.OnHalfPaused) {
 				GameController.OnHalfPaused();
@@ -237,8 +237,8 @@ public class GameController : StateMachine {
 
 		}
 
-		public override void OnEnter(GameEvent.EventNames havEvent) {
-			base.OnEnter (havEvent);
+		public override void OnEnter(GameEvent.EventNames eventName) {
+			base.OnEnter (eventName);
 			if(null != GameController.OnGameOver) {
 				GameController.OnGameOver();
 			}
@@ -252,7 +252,7 @@ public class GameController : StateMachine {
 			_owner = (GameController)owner;
 		}
 
-		public override void OnEnter(GameEvent.EventNames havEvent) {
+		public override void OnEnter(GameEvent.EventNames eventName) {
 			if(null != GameController.OnLevelComplete) {
 				GameController.OnLevelComplete();
 			}
@@ -267,8 +267,8 @@ public class GameController : StateMachine {
 		}
 			
 
-		public override void OnEnter (GameEvent.EventNames havEvent) {
-			base.OnEnter (havEvent);
+		public override void OnEnter (GameEvent.EventNames eventName) {
+			base.OnEnter (eventName);
 			DispatchEvent (GameEvent.EventNames.MobileBoss);
 		}
 	}

@@ -148,7 +148,6 @@ public class TrackingEnemy : MonoBehaviour, IResettable
 
         float rotation = Vector3.Dot(_transform.right, (target - _transform.position).normalized);
         float signedDircetion = Mathf.Sign(rotation);
-        float currentAngle = Vector3.Dot(_transform.up.normalized, (target - _transform.position).normalized);
 
         _transform.RotateAround(_transform.position, Vector3.back, signedDircetion * trackingSpeed * Time.fixedDeltaTime);
 
