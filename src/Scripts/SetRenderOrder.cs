@@ -7,8 +7,6 @@ public class SetRenderOrder : MonoBehaviour
 
      private void Awake()
      {
-          int prev = GetComponent<Renderer>().material.renderQueue;
           GetComponent<Renderer>().material.renderQueue = renderOrder;
-          int now = GetComponent<Renderer>().material.renderQueue;
      }
 }

@@ -21,10 +21,10 @@ public class LevelManager : MonoBehaviour
         spawners = new List<SpawnerBase>();
         for (int i = 0; i < transform.childCount; ++i)
         {
-            SpawnerBase spawn = transform.GetChild(i).GetComponent<SpawnerBase>();
-            if (null != spawn)
+            SpawnerBase spawner = transform.GetChild(i).GetComponent<SpawnerBase>();
+            if (null != spawner)
             {
-                spawners.Add(spawn);
+                spawners.Add(spawner);
             }
         }
     }

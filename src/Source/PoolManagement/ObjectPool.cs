@@ -70,7 +70,7 @@ public class ObjectPool
 
     private GameObject CreateInstance(int index, bool active = false)
     {
-        GameObject instance = Object.Instantiate(prefab) as GameObject;
+        GameObject instance = Object.Instantiate(prefab);
         PoolObject poolObject = instance.GetComponentInChildren<PoolObject>();
         if (null == poolObject)
         {

@@ -22,7 +22,7 @@ public class PatternSpawnerFromPrefab : SpawnerBase
     {
         base.Spawn();
 
-        spawn = (GameObject)Instantiate(spawnPrefab, transform.position, Quaternion.identity);
+        spawn = Instantiate(spawnPrefab, transform.position, Quaternion.identity);
         patternFollower = spawn.GetComponentInChildren<PatternFollower>();
         patternFollower.StartFollowing(pattern.Nodes(), pattern.Tangents(), pattern.Forces(), pattern.Lengths(), enemySpeed);
 

@@ -53,8 +53,8 @@ public class GameController : StateMachine {
 
 
 	private void Initialize() {
-		bool isDebug;
-		GameObject playerGO = PlayerSpawner.Instance.Initialize (out isDebug);
+		bool statOrUpgrade;
+		GameObject playerGO = PlayerSpawner.Instance.Initialize (out statOrUpgrade);
 		Player player = playerGO.GetComponentInChildren<Player> ();
 		player.Initialize ();
 
@@ -64,7 +64,7 @@ public class GameController : StateMachine {
 		}
 
 		ShmupCamera.Instance.InitPlayer ();
-		PoolManager.Instance.Initialize (isDebug);
+		PoolManager.Instance.Initialize (statOrUpgrade);
 
 		StarManager.Instance.Initialize();
 
